@@ -1,0 +1,64 @@
+using Mapper.Markers;
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace Mapper
+{
+    public partial class WaypointNamePopUp : Form
+    {
+        private Form1 mapper;
+        private WaypointMarker selectedWaypoint;
+        public WaypointNamePopUp(Form1 form1, WaypointMarker waypoint)
+        {
+            InitializeComponent();
+            mapper = form1;
+            ControlBox = false;
+            selectedWaypoint = waypoint;
+            waypointNameTextBox.Text = selectedWaypoint.Name;
+        }
+
+        private void okButton_Click(object sender, EventArgs e)
+        {
+            updateWaypoint(selectedWaypoint);
+            DialogResult = DialogResult.OK;
+        }
+
+
+        private void updateWaypoint(WaypointMarker waypoint)
+        {
+            bool nameChanged = false;
+            // Characters not allowed in file names are removed because the name becomes the GPX
+            // file name.
+            waypointNameTextBox.Text = Path.GetInvalidFileNameChars().Aggregate(waypointNameTextBox.Text, (current, c) => current.Replace(c.ToString(), string.Empty));
+            // The comparison ignores case, so a rename that only changes letter case does nothing.
+            if (!waypointNameTextBox.Text.ToLower().Equals(selectedWaypoint.Name.ToLower())) nameChanged = true;
+            if (!nameChanged)
+            {
+                DialogResult = DialogResult.OK;
+                return;
+            }
+            // The old file is deleted before the new one is written, so if the write fails neither
+            // file remains.
+            string deleteFilePath = selectedWaypoint.FilePath;
+            // The new file is placed in the same folder as the old one, as "<name>.gpx".
+            string fileName = Path.GetDirectoryName(selectedWaypoint.FilePath) + @"\" + waypointNameTextBox.Text + ".gpx";
+            if (File.Exists(deleteFilePath))
+            {
+                File.Delete(deleteFilePath);
+            }
+            waypoint.Name = waypointNameTextBox.Text;
+            waypoint.FilePath = fileName;
+            // The marker's name and path are updated first, then the file is written and the map
+            // redrawn so the new label shows.
+            mapper.gpxFunctions.writeGpxFile(fileName);
+            mapper.gmap.Invalidate();
+        }
+
+        private void quitButton_Click(object sender, EventArgs e)
+        {
+            DialogResult = DialogResult.Abort;
+        }
+    }
+}
