@@ -11,7 +11,7 @@ namespace Mapper.Gpx
     using System.Net;
     using System.Xml;
     using System.Xml.Serialization;
-    using XmlSerializeGpx;
+    using static Mapper.Gpx.XmlSerializeGpx;
 
     public class GpxFunctions
     {

@@ -13,7 +13,7 @@ using Mapper.Markers;
 using Mapper.OverlayObjects;
 using Mapper.Common;
 
-using XmlSerializeGpx;
+using static Mapper.Gpx.XmlSerializeGpx;
 using Mapper.Properties;
 using static Mapper.Common.Common;
 

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using XmlSerializeGpx;
+using static Mapper.Gpx.XmlSerializeGpx;
 
 // Methods, for Tracks
 

@@ -99,9 +99,9 @@ namespace Mapper.OverlayObjects
         private double getScaleFactor()
         {
             double factor = 1;
-            if (mapper.gmap.Zoom == 16) return factor;
+            if (mapper._gMap.Zoom == 16) return factor;
 
-            factor = 16 - mapper.gmap.Zoom;
+            factor = 16 - mapper._gMap.Zoom;
             if (factor > 2) factor = 2;
             factor = Math.Pow(2, factor);
             factor = 1 / factor;
