@@ -31,6 +31,8 @@ namespace Mapper
             this._gMap = new GMap.NET.WindowsForms.GMapControl();
             this.textProgressBar = new Mapper.Common.TextProgressBar();
             this.menuStrip = new System.Windows.Forms.MenuStrip();
+            this.usbMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.menuStrip.SuspendLayout();
             this.SuspendLayout();
             // 
             // _gMap
@@ -49,10 +51,18 @@ namespace Mapper
             // 
             // menuStrip
             // 
+            this.menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.usbMenuItem});
             this.menuStrip.Location = new System.Drawing.Point(0, 0);
             this.menuStrip.Name = "menuStrip";
             this.menuStrip.Size = new System.Drawing.Size(1000, 24);
             this.menuStrip.TabIndex = 2;
+            // 
+            // usbMenuItem
+            // 
+            this.usbMenuItem.Name = "usbMenuItem";
+            this.usbMenuItem.Text = "USB";
+            this.usbMenuItem.Click += new System.EventHandler(this.usbMenuItem_Click);
             // 
             // Form1
             // 
@@ -65,6 +75,8 @@ namespace Mapper
             this.MainMenuStrip = this.menuStrip;
             this.Name = "Form1";
             this.Text = "Mapper";
+            this.menuStrip.ResumeLayout(false);
+            this.menuStrip.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -75,5 +87,6 @@ namespace Mapper
         public GMap.NET.WindowsForms.GMapControl _gMap;
         public Mapper.Common.TextProgressBar textProgressBar;
         private System.Windows.Forms.MenuStrip menuStrip;
+        private System.Windows.Forms.ToolStripMenuItem usbMenuItem;
     }
 }

@@ -5,6 +5,7 @@ using GMap.NET;
 using GMap.NET.MapProviders;
 using Mapper.Gpx;
 using Mapper.OverlayObjects;
+using Mapper.Popups;
 using Mapper.Properties;
 
 namespace Mapper
@@ -48,6 +49,8 @@ namespace Mapper
             markerFunctions = new MarkerFunctions(this);
             waypointFunctions = new WaypointFunctions(this);
 
+            _gMap.Position = new PointLatLng(51.06, -1.31);
+            _gMap.Zoom = 12;
             setMapProvider();
             drawAllOverlays();
         }
@@ -66,7 +69,7 @@ namespace Mapper
 
         /// <summary>
         /// Shows the provider that Settings.CurrentProvider names; an MBTiles map is loaded from
-        /// Settings.CurrentMap and centred on.
+        /// Settings.CurrentMap and centred on. Called at start and after the Map Provider screen.
         /// </summary>
         public void setMapProvider()
         {
@@ -81,8 +84,6 @@ namespace Mapper
             else
             {
                 _gMap.MapProvider = new Mapper.Common.Common(_gMap).getMapProvider(provider);
-                _gMap.Position = new PointLatLng(51.06, -1.31);
-                _gMap.Zoom = 12;
             }
         }
 
@@ -98,6 +99,14 @@ namespace Mapper
             waypointFunctions.drawAllWaypoints(Settings.Default.WaypointsDir, true);
             textProgressBar.Visible = false;
             _gMap.Refresh();
+        }
+
+        private void usbMenuItem_Click(object sender, EventArgs e)
+        {
+            using (UsbPopUp usbPopUp = new UsbPopUp())
+            {
+                usbPopUp.ShowDialog(this);
+            }
         }
     }
 }

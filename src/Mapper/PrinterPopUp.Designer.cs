@@ -68,7 +68,6 @@ namespace Mapper
             this.pageSettingsButton.TabIndex = 2;
             this.pageSettingsButton.Text = "Page Settings";
             this.pageSettingsButton.UseVisualStyleBackColor = true;
-            this.pageSettingsButton.Visible = false;
             this.pageSettingsButton.Click += new System.EventHandler(this.PageSettingsButton_Click);
             // 
             // portrait

@@ -80,6 +80,7 @@ namespace Mapper
             }
             else
             {
+                currentPrinterName = defPrinterName;
                 Mapper.Properties.Settings.Default.CurrentPrinterName = defPrinterName;
             }
             int i = 0;
@@ -109,8 +110,7 @@ namespace Mapper
                 // Picking another printer always resets the paper size to A4 but keeps
                 // orientation, scale and paper type.
                 currentPaperSize = "A4";
-
-                showSettings();
+                a4.Checked = true;
             }
         }
 
@@ -136,7 +136,8 @@ namespace Mapper
                     currentPaperSize = "A4";
                 }
                 currentPaperLandscape = PageSetupDialog1.PageSettings.Landscape;
-                showSettings();
+                (currentPaperSize.Equals("A3") ? a3 : a4).Checked = true;
+                (currentPaperLandscape ? landscape : portrait).Checked = true;
             }
         }
 

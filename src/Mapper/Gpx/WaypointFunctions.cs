@@ -830,7 +830,7 @@ namespace Mapper.Gpx
             // The invariant culture makes the coordinates use "." as the decimal separator
             // whatever the locale. Without it, a comma could be read as the separator between the
             // two values.
-            string url = "https://geocode.maps.co/reverse?lat=" + latLng.Lat.ToString(CultureInfo.InvariantCulture) + "&lon=" + latLng.Lng.ToString(CultureInfo.InvariantCulture) + "&api_key=" + Geocode_API;
+            string url = Settings.Default.GeocodeServer + "/reverse?lat=" + latLng.Lat.ToString(CultureInfo.InvariantCulture) + "&lon=" + latLng.Lng.ToString(CultureInfo.InvariantCulture) + "&api_key=" + Geocode_API;
 
             WebClient webClient = new WebClient();
 

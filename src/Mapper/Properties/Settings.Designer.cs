@@ -183,6 +183,17 @@ namespace Mapper.Properties {
         }
 
         [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://geocode.maps.co")]
+        public string GeocodeServer {
+            get {
+                return ((string)(this["GeocodeServer"]));
+            }
+            set {
+                this["GeocodeServer"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("recommended")]
         public string OrsPreference {
             get {
