@@ -24,6 +24,7 @@ namespace Mapper.Tests
         public TestHome()
         {
             Settings.Default.Reset();
+            GMap.NET.GMaps.Instance.MemoryCache.Clear();
             Dir = Path.Combine(Path.GetTempPath(), "mapper-test-" + Guid.NewGuid().ToString("N"));
             RoutesDir = Directory.CreateDirectory(Path.Combine(Dir, "Routes")).FullName;
             TracksDir = Directory.CreateDirectory(Path.Combine(Dir, "Tracks")).FullName;

@@ -283,6 +283,7 @@ namespace Mapper.Gpx
                         trk.name = trk.name.Trim(charsToTrim);
 
                         trk.filePath = filePath;
+                        trk.trackDistance = mapper.trackFunctions.trackDistance(trk.trkseg.trkpts);
 
                         trk.isVisible = gpx.isVisible;
 
@@ -477,9 +478,10 @@ namespace Mapper.Gpx
         public void writeGpxToFile(Gpx gpx)
         {
             string filePath = gpx.filePath;
-            // Slashes are replaced with spaces, so the file is written to the changed path.
-            // gpx.filePath itself keeps the original text.
-            filePath = filePath.Replace("/", " ");
+            // Where "/" is not the directory separator (Windows), slashes are replaced with
+            // spaces, so the file is written to the changed path. gpx.filePath itself keeps the
+            // original text.
+            if (Path.DirectorySeparatorChar != '/') filePath = filePath.Replace("/", " ");
             // StreamWriter overwrites any existing file, using UTF-8 to match the header. Names
             // and descriptions are wrapped in CDATA so markup characters survive; extension values
             // are written raw.

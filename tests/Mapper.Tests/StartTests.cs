@@ -1,0 +1,203 @@
+using System;
+using System.Data.SQLite;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using GMap.NET;
+using GMap.NET.MapProviders;
+using GMap.NET.Projections;
+using Mapper.Markers;
+using Mapper.OverlayObjects;
+using Mapper.Properties;
+using Xunit;
+
+namespace Mapper.Tests
+{
+    public class StartTests
+    {
+        const string Route = "<rte><name>Walk</name><extensions><mmtcolor>#FF0000FF</mmtcolor></extensions>" +
+            "<rtept lat=\"51.060\" lon=\"-1.340\"/><rtept lat=\"51.070\" lon=\"-1.320\"/><rtept lat=\"51.065\" lon=\"-1.290\"/></rte>";
+
+        /// <summary>
+        /// Shows the window and gives back what the map control paints, once the check holds.
+        /// </summary>
+        static Bitmap Paint(Form1 mapper, Func<Bitmap, bool> done)
+        {
+            mapper.Show();
+            Bitmap shot = null;
+            TestHome.Pump(() =>
+            {
+                shot = new Bitmap(mapper._gMap.Width, mapper._gMap.Height);
+                mapper._gMap.DrawToBitmap(shot, new Rectangle(0, 0, shot.Width, shot.Height));
+                return done(shot);
+            });
+            return shot;
+        }
+
+        static Point Local(Form1 mapper, PointLatLng point)
+        {
+            int zoom = (int)mapper._gMap.Zoom;
+            GPoint centre = MercatorProjection.Instance.FromLatLngToPixel(mapper._gMap.Position, zoom);
+            GPoint pixel = MercatorProjection.Instance.FromLatLngToPixel(point, zoom);
+            return new Point((int)(pixel.X - centre.X) + mapper._gMap.Width / 2, (int)(pixel.Y - centre.Y) + mapper._gMap.Height / 2);
+        }
+
+        static bool Near(Bitmap shot, Point point, Func<Color, bool> colour)
+        {
+            for (int x = point.X - 2; x <= point.X + 2; x++)
+                for (int y = point.Y - 2; y <= point.Y + 2; y++)
+                    if (colour(shot.GetPixel(x, y))) return true;
+            return false;
+        }
+
+        static byte[] Tile(Color colour)
+        {
+            using (Bitmap tile = new Bitmap(256, 256))
+            using (Graphics g = Graphics.FromImage(tile))
+            using (MemoryStream png = new MemoryStream())
+            {
+                g.Clear(colour);
+                tile.Save(png, ImageFormat.Png);
+                return png.ToArray();
+            }
+        }
+
+        [Fact]
+        public void WindowOpensWithRoutesTracksAndWaypointsOfItsFolders()
+        {
+            using (TestHome home = new TestHome())
+            {
+                home.Gpx(home.RoutesDir, "Walk", Route);
+                home.Gpx(home.TracksDir, "Ride", "<trk><name>Ride</name><extensions><mmtcolor>#FFFF0000</mmtcolor></extensions><trkseg>" +
+                    "<trkpt lat=\"51.050\" lon=\"-1.350\"/><trkpt lat=\"51.045\" lon=\"-1.320\"/></trkseg></trk>");
+                home.Gpx(home.WaypointsDir, "Pair", "<wpt lat=\"51.075\" lon=\"-1.300\"><name>Shown</name></wpt>" +
+                    "<wpt lat=\"51.055\" lon=\"-1.300\"><name>Hidden</name><extensions><mmtvisible>false</mmtvisible></extensions></wpt>");
+                Form1 mapper = home.Start();
+
+                MapperRoute route = (MapperRoute)mapper.routeFunctions.routes.Routes.Single();
+                Assert.Equal(3, mapper.markerFunctions.markers.Markers.OfType<RoutepointMarker>().Count(m => m.Parent == "Walk"));
+                MapperTrack track = (MapperTrack)mapper.trackFunctions.tracks.Routes.Single();
+                WaypointMarker[] waypoints = mapper.waypointFunctions.waypoints.Markers.Cast<WaypointMarker>().OrderBy(w => w.Name).ToArray();
+                Assert.Equal(new[] { "Hidden", "Shown" }, waypoints.Select(w => w.Name));
+                Assert.False(waypoints[0].IsVisible);
+                Assert.True(waypoints[1].IsVisible);
+
+                // Halfway along a segment, the route is drawn blue and the track red.
+                Point routePoint = Local(mapper, new PointLatLng(51.0675, -1.305));
+                Point trackPoint = Local(mapper, new PointLatLng(51.0475, -1.335));
+                Func<Color, bool> blue = c => c.B > 200 && c.R < 100, red = c => c.R > 200 && c.B < 100;
+                Bitmap shot = Paint(mapper, b => Near(b, routePoint, blue));
+                Assert.True(Near(shot, routePoint, blue));
+                Assert.True(Near(shot, trackPoint, red));
+            }
+        }
+
+        [Fact]
+        public void MBTilesMapShowsItsTilesCentredOnItsCentre()
+        {
+            using (TestHome home = new TestHome())
+            {
+                string file = Path.Combine(home.Dir, "small.mbtiles");
+                GPoint tile = MercatorProjection.Instance.FromLatLngToPixel(new PointLatLng(50.9, -1.4), 10);
+                using (SQLiteConnection db = new SQLiteConnection("Data Source=" + file))
+                {
+                    db.Open();
+                    SQLiteCommand command = new SQLiteCommand("CREATE TABLE metadata (name text, value text); CREATE TABLE tiles (zoom_level integer, tile_column integer, tile_row integer, tile_data blob);" +
+                        "INSERT INTO metadata VALUES ('minzoom', '10'), ('maxzoom', '10'), ('format', 'png'), ('center', '-1.4,50.9,10');" +
+                        "INSERT INTO tiles VALUES (10, @x, @y, @data)", db);
+                    command.Parameters.AddWithValue("@x", tile.X / 256);
+                    command.Parameters.AddWithValue("@y", (1 << 10) - 1 - tile.Y / 256);
+                    command.Parameters.AddWithValue("@data", Tile(Color.Lime));
+                    command.ExecuteNonQuery();
+                }
+                Settings.Default.CurrentProvider = "MBTilesMapProvider";
+                Settings.Default.CurrentMap = file;
+                Form1 mapper = home.Start();
+
+                Assert.Equal(50.9, mapper._gMap.Position.Lat, 6);
+                Assert.Equal(-1.4, mapper._gMap.Position.Lng, 6);
+                Point centre = new Point(mapper._gMap.Width / 2, mapper._gMap.Height / 2);
+                Bitmap shot = Paint(mapper, b => b.GetPixel(centre.X, centre.Y).ToArgb() == Color.Lime.ToArgb());
+                Assert.Equal(Color.Lime.ToArgb(), shot.GetPixel(centre.X, centre.Y).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void CachedOpenStreetMapTilesShowWithNoNetwork()
+        {
+            using (TestHome home = new TestHome())
+            {
+                Form1 mapper = home.Start();
+                Assert.Same(OpenStreetMapProvider.Instance, mapper._gMap.MapProvider);
+                GPoint pixel = MercatorProjection.Instance.FromLatLngToPixel(mapper._gMap.Position, (int)mapper._gMap.Zoom);
+                string cache = Path.Combine(mapper._gMap.Manager.PrimaryCache.CacheLocation, "TileDBv5", "en", "Data.gmdb");
+                using (SQLiteConnection db = new SQLiteConnection("Data Source=" + cache))
+                {
+                    db.Open();
+                    SQLiteCommand command = new SQLiteCommand("INSERT OR REPLACE INTO Tiles (Type, X, Y, Zoom, Tile, CacheTime) VALUES (@type, @x, @y, @zoom, @tile, @time)", db);
+                    command.Parameters.AddWithValue("@type", OpenStreetMapProvider.Instance.DbId);
+                    command.Parameters.AddWithValue("@x", pixel.X / 256);
+                    command.Parameters.AddWithValue("@y", pixel.Y / 256);
+                    command.Parameters.AddWithValue("@zoom", (int)mapper._gMap.Zoom);
+                    command.Parameters.AddWithValue("@tile", Tile(Color.Orange));
+                    command.Parameters.AddWithValue("@time", DateTime.Now);
+                    command.ExecuteNonQuery();
+                }
+
+                Point centre = new Point(mapper._gMap.Width / 2, mapper._gMap.Height / 2);
+                Bitmap shot = Paint(mapper, b => b.GetPixel(centre.X, centre.Y).ToArgb() == Color.Orange.ToArgb());
+                Assert.Equal(Color.Orange.ToArgb(), shot.GetPixel(centre.X, centre.Y).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void RoutePointsCarryGridReferenceAndElevation()
+        {
+            using (TestHome home = new TestHome())
+            {
+                // A 3-arc-second SRTM tile where every cell is 123 m, beside one point of a tile with no file.
+                string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Mapper", "Maps", "Elevations", "N51");
+                Directory.CreateDirectory(folder);
+                string zip = Path.Combine(folder, "N51W002.SRTMGL1.hgt.zip");
+                File.Delete(zip);
+                using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
+                using (Stream hgt = archive.CreateEntry("n51w002.hgt").Open())
+                {
+                    byte[] cells = new byte[1201 * 1201 * 2];
+                    for (int i = 0; i < cells.Length; i += 2) cells[i + 1] = 123;
+                    hgt.Write(cells, 0, cells.Length);
+                }
+                home.Gpx(home.RoutesDir, "Walk", "<rte><name>Walk</name><rtept lat=\"51.06\" lon=\"-1.34\"/><rtept lat=\"40.5\" lon=\"10.5\"/></rte>");
+                Form1 mapper = home.Start();
+
+                RoutepointMarker[] points = mapper.markerFunctions.markers.Markers.OfType<RoutepointMarker>().OrderBy(m => m.OrderInRoute).ToArray();
+                Assert.StartsWith("SU ", points[0].GridRef);
+                Assert.Equal(123, points[0].Elevation);
+                Assert.Equal(mapper.elevations.noData, points[1].Elevation);
+            }
+        }
+
+        [Fact]
+        public void WrittenGpxFileReadsBackTheSame()
+        {
+            using (TestHome home = new TestHome())
+            {
+                string path = home.Gpx(home.RoutesDir, "Walk", Route.Replace("</extensions>", "<mmtwidth>7</mmtwidth><mmtlocked>true</mmtlocked><mmtvisible>false</mmtvisible></extensions>"));
+                Form1 mapper = home.Start();
+                File.Delete(path);
+                mapper.gpxFunctions.writeGpxFile(path);
+
+                var rte = mapper.gpxFunctions.ReadGpxFile(path).rtes.Single();
+                Assert.Equal("Walk", rte.name);
+                Assert.Equal(new[] { 51.060, 51.070, 51.065 }, rte.rtepts.Select(p => p.lat));
+                Assert.Equal(new[] { -1.340, -1.320, -1.290 }, rte.rtepts.Select(p => p.lon));
+                Assert.Equal(Color.Blue.ToArgb(), rte.routeColor.ToArgb());
+                Assert.Equal(7, rte.routeWidth);
+                Assert.True(rte.isLocked);
+                Assert.False(rte.isVisible);
+            }
+        }
+    }
+}

@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Mapper.Popups;
+using Mapper.Properties;
+using Xunit;
+
+namespace Mapper.Tests
+{
+    public class UsbTests
+    {
+        /// <summary>
+        /// A phone "Pixel" whose drive "Internal storage" holds GPX\routes, GPX\tracks and GPX\waypoints.
+        /// </summary>
+        static string Phone(TestHome home)
+        {
+            string root = Path.Combine(home.Dir, "devices");
+            foreach (string folder in new[] { "routes", "tracks", "waypoints" })
+                Directory.CreateDirectory(Path.Combine(root, "Pixel", "Internal storage", "GPX", folder));
+            Environment.SetEnvironmentVariable("MEDIADEVICES_ROOT", root);
+            return Path.Combine(root, "Pixel", "Internal storage", "GPX");
+        }
+
+        static T Find<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
+        /// Double-clicks the picker's entry of that name.
+        /// </summary>
+        static void Open(UsbFilePicker picker, string entry)
+        {
+            ListBox list = Find<ListBox>(picker, "directoryListBox");
+            list.SelectedItem = entry;
+            typeof(UsbFilePicker).GetMethod("directoryListBox_DoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(picker, new object[] { list, EventArgs.Empty });
+        }
+
+        [Fact]
+        public void PickingTheRoutesFolderGuessesTheOthersAndSavesAllSix()
+        {
+            using (TestHome home = new TestHome())
+            {
+                Phone(home);
+                string[] listed = null;
+                UsbPopUp usb = new UsbPopUp();
+                usb.Show();
+                // The picker is modal: it is worked from inside its own message loop.
+                usb.BeginInvoke((Action)(() =>
+                {
+                    UsbFilePicker picker = Application.OpenForms.OfType<UsbFilePicker>().Single();
+                    Assert.Equal("Pixel", Find<ListBox>(picker, "devicesListBox").Text);
+                    Open(picker, "Internal storage");
+                    Open(picker, "GPX");
+                    Open(picker, "tracks");
+                    Open(picker, "..");
+                    listed = Find<ListBox>(picker, "directoryListBox").Items.Cast<string>().ToArray();
+                    Open(picker, "routes");
+                    Find<Button>(picker, "buttonOK").PerformClick();
+                }));
+                Find<Button>(usb, "routesButton").PerformClick();
+
+                Assert.Equal(new[] { "..", "routes", "tracks", "waypoints" }, listed);
+                Assert.Equal(@"\Internal storage\GPX\tracks", Find<Label>(usb, "tracksDirectory").Text);
+                Find<Button>(usb, "buttonOK").PerformClick();
+                Assert.Equal("Pixel", Settings.Default.UsbWaypointsDevice);
+                Assert.Equal(@"\Internal storage\GPX\routes", Settings.Default.UsbRoutesDir);
+
+                Settings.Default.Reload();
+                using (UsbPopUp again = new UsbPopUp())
+                {
+                    again.Show();
+                    Assert.Equal("Pixel", Find<Label>(again, "routesDevice").Text);
+                    Assert.Equal(@"\Internal storage\GPX\routes", Find<Label>(again, "routesDirectory").Text);
+                    Assert.Equal(@"\Internal storage\GPX\waypoints", Find<Label>(again, "waypointsDirectory").Text);
+                    Assert.Equal("Routes", Find<Label>(again, "routesLabel").Text);
+                }
+            }
+        }
+
+        [Fact]
+        public void DeviceThatIsNotThereIsMarkedNotConnected()
+        {
+            using (TestHome home = new TestHome())
+            {
+                Phone(home);
+                Settings.Default.UsbTracksDevice = "Garmin";
+                Settings.Default.UsbTracksDir = @"\Internal storage\GPX\tracks";
+                using (UsbPopUp usb = new UsbPopUp())
+                {
+                    usb.Show();
+                    Assert.Equal("Tracks (Not Connected)", Find<Label>(usb, "tracksLabel").Text);
+                }
+            }
+        }
+
+        [Fact]
+        public void RemoteListShowsTheConfiguredFolderAndHandsBackTheChoice()
+        {
+            using (TestHome home = new TestHome())
+            {
+                string gpx = Phone(home);
+                File.WriteAllText(Path.Combine(gpx, "waypoints", "Cairn.gpx"), "");
+                File.WriteAllText(Path.Combine(gpx, "routes", "Ridge.gpx"), "");
+                File.WriteAllText(Path.Combine(gpx, "routes", "Coast.gpx"), "");
+                Settings.Default.UsbWaypointsDevice = Settings.Default.UsbRoutesDevice = "Pixel";
+                Settings.Default.UsbWaypointsDir = @"\Internal storage\GPX\waypoints";
+                Settings.Default.UsbRoutesDir = @"\Internal storage\GPX\routes";
+
+                Assert.Equal(new[] { "Cairn" }, Find<ListBox>(new GpxPopUp("W"), "gpxListBox").Items.Cast<string>());
+                GpxPopUp routes = new GpxPopUp("R");
+                routes.Show();
+                ListBox list = Find<ListBox>(routes, "gpxListBox");
+                Assert.Equal(new[] { "Coast", "Ridge" }, list.Items.Cast<string>().OrderBy(n => n));
+                list.SelectedItem = "Ridge";
+                Find<Button>(routes, "buttonOK").PerformClick();
+                Assert.Equal("Ridge", routes.overlayName);
+            }
+        }
+    }
+}
