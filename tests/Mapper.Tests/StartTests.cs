@@ -94,24 +94,32 @@ namespace Mapper.Tests
             }
         }
 
+        /// <summary>
+        /// An .mbtiles file with the given metadata rows and one lime tile at zoom 10 holding (50.9, -1.4).
+        /// </summary>
+        static string MBTiles(TestHome home, string metadata)
+        {
+            string file = Path.Combine(home.Dir, "small.mbtiles");
+            GPoint tile = MercatorProjection.Instance.FromLatLngToPixel(new PointLatLng(50.9, -1.4), 10);
+            using (SQLiteConnection db = new SQLiteConnection("Data Source=" + file))
+            {
+                db.Open();
+                SQLiteCommand command = new SQLiteCommand("CREATE TABLE metadata (name text, value text); CREATE TABLE tiles (zoom_level integer, tile_column integer, tile_row integer, tile_data blob);" +
+                    "INSERT INTO metadata VALUES " + metadata + "; INSERT INTO tiles VALUES (10, @x, @y, @data)", db);
+                command.Parameters.AddWithValue("@x", tile.X / 256);
+                command.Parameters.AddWithValue("@y", (1 << 10) - 1 - tile.Y / 256);
+                command.Parameters.AddWithValue("@data", Tile(Color.Lime));
+                command.ExecuteNonQuery();
+            }
+            return file;
+        }
+
         [Fact]
         public void MBTilesMapShowsItsTilesCentredOnItsCentre()
         {
             using (TestHome home = new TestHome())
             {
-                string file = Path.Combine(home.Dir, "small.mbtiles");
-                GPoint tile = MercatorProjection.Instance.FromLatLngToPixel(new PointLatLng(50.9, -1.4), 10);
-                using (SQLiteConnection db = new SQLiteConnection("Data Source=" + file))
-                {
-                    db.Open();
-                    SQLiteCommand command = new SQLiteCommand("CREATE TABLE metadata (name text, value text); CREATE TABLE tiles (zoom_level integer, tile_column integer, tile_row integer, tile_data blob);" +
-                        "INSERT INTO metadata VALUES ('minzoom', '10'), ('maxzoom', '10'), ('format', 'png'), ('center', '-1.4,50.9,10');" +
-                        "INSERT INTO tiles VALUES (10, @x, @y, @data)", db);
-                    command.Parameters.AddWithValue("@x", tile.X / 256);
-                    command.Parameters.AddWithValue("@y", (1 << 10) - 1 - tile.Y / 256);
-                    command.Parameters.AddWithValue("@data", Tile(Color.Lime));
-                    command.ExecuteNonQuery();
-                }
+                string file = MBTiles(home, "('minzoom', '10'), ('maxzoom', '10'), ('format', 'png'), ('center', '-1.4,50.9,10')");
                 Settings.Default.CurrentProvider = "MBTilesMapProvider";
                 Settings.Default.CurrentMap = file;
                 Form1 mapper = home.Start();
@@ -197,6 +205,38 @@ namespace Mapper.Tests
                 Assert.Equal(7, rte.routeWidth);
                 Assert.True(rte.isLocked);
                 Assert.False(rte.isVisible);
+            }
+        }
+
+        [Fact]
+        public void MBTilesWithoutZoomsOrCentreTakeThemFromTilesAndBounds()
+        {
+            using (TestHome home = new TestHome())
+            {
+                MBTilesMapProvider.Instance.setMap(MBTiles(home, "('format', 'pbf'), ('bounds', '-2,50,-1,52')"));
+                Assert.Equal(10, MBTilesMapProvider.Instance.MinZoom);
+                Assert.Equal(10, MBTilesMapProvider.Instance.MaxZoom);
+                Assert.Equal(new PointLatLng(51, -1.5), MBTilesMapProvider.Instance.Center());
+                Assert.True(MBTilesMapProvider.Instance.IsVector());
+                Assert.False(MBTilesMapProvider.Instance.withinMap(new PointLatLng(53, -1.5)));
+            }
+        }
+
+        [Fact]
+        public void GridReferencesReadBackToTheirPointAndStopAtTheGridsEdge()
+        {
+            using (TestHome home = new TestHome())
+            {
+                Form1 mapper = home.Start();
+                Mapper.Common.Common common = new Mapper.Common.Common(mapper._gMap);
+                foreach (PointLatLng point in new[] { new PointLatLng(51.06, -1.34), new PointLatLng(60.15, -1.15), new PointLatLng(50.1, -5.5) })
+                {
+                    string gridRef = mapper.gpxFunctions.getGridRef(point);
+                    Assert.Equal(point.Lat, common.getLat(gridRef), 4);
+                    Assert.Equal(point.Lng, common.getLng(gridRef), 4);
+                }
+                Assert.StartsWith("HU", mapper.gpxFunctions.getGridRef(new PointLatLng(60.15, -1.15)));
+                Assert.Equal("", mapper.gpxFunctions.getGridRef(new PointLatLng(40.5, 10.5)));
             }
         }
     }
