@@ -69,6 +69,7 @@ namespace Mapper.Tests
                 Assert.Equal(@"\Internal storage\GPX\routes", Settings.Default.UsbRoutesDir);
 
                 Settings.Default.Reload();
+                Assert.Equal("OpenStreetMapProvider", Settings.Default.CurrentProvider);
                 using (UsbPopUp again = new UsbPopUp())
                 {
                     again.Show();
