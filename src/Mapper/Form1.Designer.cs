@@ -32,6 +32,8 @@ namespace Mapper
             this.textProgressBar = new Mapper.Common.TextProgressBar();
             this.menuStrip = new System.Windows.Forms.MenuStrip();
             this.usbMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.printerMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.routePlanMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.menuStrip.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -52,7 +54,9 @@ namespace Mapper
             // menuStrip
             // 
             this.menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.usbMenuItem});
+            this.usbMenuItem,
+            this.printerMenuItem,
+            this.routePlanMenuItem});
             this.menuStrip.Location = new System.Drawing.Point(0, 0);
             this.menuStrip.Name = "menuStrip";
             this.menuStrip.Size = new System.Drawing.Size(1000, 24);
@@ -63,6 +67,18 @@ namespace Mapper
             this.usbMenuItem.Name = "usbMenuItem";
             this.usbMenuItem.Text = "USB";
             this.usbMenuItem.Click += new System.EventHandler(this.usbMenuItem_Click);
+            // 
+            // printerMenuItem
+            // 
+            this.printerMenuItem.Name = "printerMenuItem";
+            this.printerMenuItem.Text = "Printer";
+            this.printerMenuItem.Click += new System.EventHandler(this.printerMenuItem_Click);
+            // 
+            // routePlanMenuItem
+            // 
+            this.routePlanMenuItem.Name = "routePlanMenuItem";
+            this.routePlanMenuItem.Text = "Route Plan";
+            this.routePlanMenuItem.Click += new System.EventHandler(this.routePlanMenuItem_Click);
             // 
             // Form1
             // 
@@ -88,5 +104,7 @@ namespace Mapper
         public Mapper.Common.TextProgressBar textProgressBar;
         private System.Windows.Forms.MenuStrip menuStrip;
         private System.Windows.Forms.ToolStripMenuItem usbMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem printerMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem routePlanMenuItem;
     }
 }

@@ -108,5 +108,21 @@ namespace Mapper
                 usbPopUp.ShowDialog(this);
             }
         }
+
+        private void printerMenuItem_Click(object sender, EventArgs e)
+        {
+            using (PrinterPopUp printerPopUp = new PrinterPopUp())
+            {
+                printerPopUp.ShowDialog(this);
+            }
+        }
+
+        private void routePlanMenuItem_Click(object sender, EventArgs e)
+        {
+            using (OpenRouteServicePopUp routePlanPopUp = new OpenRouteServicePopUp(this))
+            {
+                routePlanPopUp.ShowDialog(this);
+            }
+        }
     }
 }
