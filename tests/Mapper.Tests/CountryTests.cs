@@ -29,8 +29,6 @@ namespace Mapper.Tests
                 Form1 mapper = home.Start();
                 List<WaypointMarker> markers = mapper.waypointFunctions.waypoints.Markers.Cast<WaypointMarker>().ToList();
 
-                foreach (var m in markers) Console.WriteLine("DBG " + m.Name + "|" + m.FilePath + "|" + m.ExtraInfo + "|" + file + "|" + m.Position);
-                Console.WriteLine("DBG " + typeof(Mapper.Gpx.WaypointFunctions).GetMethod("getCountry", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(mapper.waypointFunctions, new object[] { markers[0].Position }));
                 mapper.waypointFunctions.getCountries(markers, markers.First(m => m.Name == "Paris"));
 
                 XNamespace gpx = "http://www.topografix.com/GPX/1/1";
