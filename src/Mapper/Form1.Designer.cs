@@ -31,6 +31,7 @@ namespace Mapper
             this._gMap = new GMap.NET.WindowsForms.GMapControl();
             this.textProgressBar = new Mapper.Common.TextProgressBar();
             this.menuStrip = new System.Windows.Forms.MenuStrip();
+            this.mapProviderMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.usbMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.printerMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.routePlanMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -54,6 +55,7 @@ namespace Mapper
             // menuStrip
             // 
             this.menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.mapProviderMenuItem,
             this.usbMenuItem,
             this.printerMenuItem,
             this.routePlanMenuItem});
@@ -61,6 +63,12 @@ namespace Mapper
             this.menuStrip.Name = "menuStrip";
             this.menuStrip.Size = new System.Drawing.Size(1000, 24);
             this.menuStrip.TabIndex = 2;
+            // 
+            // mapProviderMenuItem
+            // 
+            this.mapProviderMenuItem.Name = "mapProviderMenuItem";
+            this.mapProviderMenuItem.Text = "Map Provider";
+            this.mapProviderMenuItem.Click += new System.EventHandler(this.mapProviderMenuItem_Click);
             // 
             // usbMenuItem
             // 
@@ -103,6 +111,7 @@ namespace Mapper
         public GMap.NET.WindowsForms.GMapControl _gMap;
         public Mapper.Common.TextProgressBar textProgressBar;
         private System.Windows.Forms.MenuStrip menuStrip;
+        private System.Windows.Forms.ToolStripMenuItem mapProviderMenuItem;
         private System.Windows.Forms.ToolStripMenuItem usbMenuItem;
         private System.Windows.Forms.ToolStripMenuItem printerMenuItem;
         private System.Windows.Forms.ToolStripMenuItem routePlanMenuItem;

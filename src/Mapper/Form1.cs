@@ -101,6 +101,18 @@ namespace Mapper
             _gMap.Refresh();
         }
 
+        private void mapProviderMenuItem_Click(object sender, EventArgs e)
+        {
+            using (ProviderPopUp providerPopUp = new ProviderPopUp(_gMap))
+            {
+                if (providerPopUp.ShowDialog(this) == DialogResult.OK)
+                {
+                    setMapProvider();
+                    _gMap.Refresh();
+                }
+            }
+        }
+
         private void usbMenuItem_Click(object sender, EventArgs e)
         {
             using (UsbPopUp usbPopUp = new UsbPopUp())

@@ -46,7 +46,6 @@ namespace Mapper
             // 
             // buttonOK
             // 
-            this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.buttonOK.Location = new System.Drawing.Point(721, 592);
             this.buttonOK.Name = "buttonOK";
             this.buttonOK.Size = new System.Drawing.Size(122, 35);
@@ -99,7 +98,6 @@ namespace Mapper
             // 
             // selectMapButton
             // 
-            this.selectMapButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.selectMapButton.Location = new System.Drawing.Point(718, 11);
             this.selectMapButton.Name = "selectMapButton";
             this.selectMapButton.Size = new System.Drawing.Size(122, 35);
@@ -158,7 +156,6 @@ namespace Mapper
             // 
             // userKeyButton
             // 
-            this.userKeyButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.userKeyButton.Location = new System.Drawing.Point(26, 592);
             this.userKeyButton.Name = "userKeyButton";
             this.userKeyButton.Size = new System.Drawing.Size(141, 35);

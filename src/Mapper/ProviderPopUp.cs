@@ -71,8 +71,8 @@ namespace Mapper
             currentDirectory = Properties.Settings.Default.CurrentDirectory;
             currentMap = Properties.Settings.Default.CurrentMap;
 
-            providersListBox.ValueMember = "Id";
-            providersListBox.DisplayMember = "Name";
+            // Items show their ToString(), the Name. No DisplayMember or ValueMember: Mono reads
+            // them through the first item's type, which fails for providers of other types.
 
             // .List is the names of implemented providers
             providerList = GMapProviders.List;
