@@ -32,6 +32,8 @@ namespace Mapper
             this.textProgressBar = new Mapper.Common.TextProgressBar();
             this.menuStrip = new System.Windows.Forms.MenuStrip();
             this.mapProviderMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.waypointsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.tracksMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.usbMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.printerMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.routePlanMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -56,6 +58,8 @@ namespace Mapper
             // 
             this.menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.mapProviderMenuItem,
+            this.waypointsMenuItem,
+            this.tracksMenuItem,
             this.usbMenuItem,
             this.printerMenuItem,
             this.routePlanMenuItem});
@@ -69,6 +73,18 @@ namespace Mapper
             this.mapProviderMenuItem.Name = "mapProviderMenuItem";
             this.mapProviderMenuItem.Text = "Map Provider";
             this.mapProviderMenuItem.Click += new System.EventHandler(this.mapProviderMenuItem_Click);
+            // 
+            // waypointsMenuItem
+            // 
+            this.waypointsMenuItem.Name = "waypointsMenuItem";
+            this.waypointsMenuItem.Text = "Waypoints";
+            this.waypointsMenuItem.Click += new System.EventHandler(this.waypointsMenuItem_Click);
+            // 
+            // tracksMenuItem
+            // 
+            this.tracksMenuItem.Name = "tracksMenuItem";
+            this.tracksMenuItem.Text = "Tracks";
+            this.tracksMenuItem.Click += new System.EventHandler(this.tracksMenuItem_Click);
             // 
             // usbMenuItem
             // 
@@ -112,6 +128,8 @@ namespace Mapper
         public Mapper.Common.TextProgressBar textProgressBar;
         private System.Windows.Forms.MenuStrip menuStrip;
         private System.Windows.Forms.ToolStripMenuItem mapProviderMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem waypointsMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem tracksMenuItem;
         private System.Windows.Forms.ToolStripMenuItem usbMenuItem;
         private System.Windows.Forms.ToolStripMenuItem printerMenuItem;
         private System.Windows.Forms.ToolStripMenuItem routePlanMenuItem;

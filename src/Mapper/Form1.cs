@@ -113,6 +113,22 @@ namespace Mapper
             }
         }
 
+        private void waypointsMenuItem_Click(object sender, EventArgs e)
+        {
+            using (WaypointsPopUp waypointsPopUp = new WaypointsPopUp(this, null))
+            {
+                waypointsPopUp.ShowDialog(this);
+            }
+        }
+
+        private void tracksMenuItem_Click(object sender, EventArgs e)
+        {
+            using (TracksPopUp tracksPopUp = new TracksPopUp(this, null))
+            {
+                tracksPopUp.ShowDialog(this);
+            }
+        }
+
         private void usbMenuItem_Click(object sender, EventArgs e)
         {
             using (UsbPopUp usbPopUp = new UsbPopUp())

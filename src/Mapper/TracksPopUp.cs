@@ -1,4 +1,5 @@
-using Mapper.Gpx.XmlSerializeGpx;
+using static Mapper.Gpx.XmlSerializeGpx;
+using GMap.NET;
 using GMap.NET.WindowsForms;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Mapper.Common;
@@ -141,8 +142,10 @@ namespace Mapper
             {
                 // read track to get details
                 gpx = mapper.gpxFunctions.ReadGpxFile((tracksListBox.SelectedItem as TrackFile).Value);
-                // Only the first track in the file is shown or acted on, and the file must contain
-                // at least one.
+                // A file holding only routes is listed as tracks (drawTrack converts it), so it is
+                // converted here too.
+                if (gpx.trks.Count == 0) gpx = mapper.gpxFunctions.convertRoutesToTracks(gpx);
+                // Only the first track in the file is shown or acted on.
                 gpxTrack = gpx.trks[0];
                 // 0.621371 converts km to miles: 10 km gives "10 km 6.21 miles".
                 String dist = Math.Round(gpxTrack.trackDistance, 2).ToString() + " km " + Math.Round(gpxTrack.trackDistance * 0.621371, 2).ToString() + " miles";

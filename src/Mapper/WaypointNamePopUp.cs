@@ -39,6 +39,15 @@ namespace Mapper
                 DialogResult = DialogResult.OK;
                 return;
             }
+            // A waypoint of a package is renamed inside the package, which is written again: its
+            // file holds the package's other waypoints too.
+            if (selectedWaypoint.IsInPackage)
+            {
+                waypoint.Name = waypointNameTextBox.Text;
+                mapper.gpxFunctions.writeGpxFile(waypoint.FilePath);
+                mapper._gMap.Invalidate();
+                return;
+            }
             // The old file is deleted before the new one is written, so if the write fails neither
             // file remains.
             string deleteFilePath = selectedWaypoint.FilePath;
@@ -53,7 +62,7 @@ namespace Mapper
             // The marker's name and path are updated first, then the file is written and the map
             // redrawn so the new label shows.
             mapper.gpxFunctions.writeGpxFile(fileName);
-            mapper.gmap.Invalidate();
+            mapper._gMap.Invalidate();
         }
 
         private void quitButton_Click(object sender, EventArgs e)

@@ -1,4 +1,3 @@
-using Mapper.Tiles;
 using GMap.NET;
 using GMap.NET.WindowsForms;
 using GMap.NET.WindowsForms.Markers;
@@ -12,10 +11,9 @@ using System.Windows.Forms;
 using Mapper.Properties;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Data.SqlTypes;
-using Mapper.Gpx.XmlSerializeGpx;
+using static Mapper.Gpx.XmlSerializeGpx;
 using Newtonsoft.Json.Linq;
 using System.IO.Compression;
-using Mapper.Datums;
 using System.Xml.Linq;
 using Mapper.Markers;
 using Mapper.Common;
@@ -278,7 +276,7 @@ namespace Mapper
                     {
                         mapper.waypointFunctions.deleteWaypoint(selectedWaypoint);
                     }
-                    refreshList(waypointsListBox.SelectedIndex);
+                    reloadList(null);
                     break;
             }
         }
@@ -292,6 +290,8 @@ namespace Mapper
             switch (formresult)
             {
                 case DialogResult.OK:
+                    // The waypoint's file is read afresh into new markers, so the list is rebuilt.
+                    reloadList(selectedWaypoint.Name);
                     break;
                 case DialogResult.Cancel:
                     break;
@@ -586,6 +586,17 @@ namespace Mapper
                 waypointsListBox.SelectedIndex = selectedIndex;
                 Text = "Waypoints (" + filteredWaypointMarkers.Count + ")";
             }
+        }
+
+        /// <summary>
+        /// Rebuilds the list from the map's markers, after markers have left it or been replaced,
+        /// keeping the search, and selects the waypoint of that name (none when it is gone).
+        /// </summary>
+        private void reloadList(string name)
+        {
+            populateList(0);
+            refreshList(0);
+            waypointsListBox.SelectedIndex = ((List<WaypointMarker>)waypointsListBox.DataSource).FindIndex(m => m.Name.Equals(name));
         }
 
         private void defaultColourButton_Click(object sender, EventArgs e)

@@ -82,10 +82,16 @@ uint32_t MAPISendMail(uintptr_t lhSession, uintptr_t ulUIParam, MapiMessage *lpM
     for (uint32_t i = 0; i < lpMessage->nFileCount; i++)
     {
         MapiFileDesc *file = &lpMessage->lpFiles[i];
+        // The program gives Windows paths: a backslash is a folder separator, as on Windows.
+        char source[4096];
+        snprintf(source, sizeof source, "%s", file->lpszPathName);
+        for (char *c = source; *c; c++)
+            if (*c == '\\')
+                *c = '/';
         const char *name = file->lpszFileName;
-        if (name == NULL)
-            name = strrchr(file->lpszPathName, '/') ? strrchr(file->lpszPathName, '/') + 1 : file->lpszPathName;
-        FILE *in = fopen(file->lpszPathName, "rb");
+        if (name == NULL || strpbrk(name, "\\/"))
+            name = strrchr(source, '/') ? strrchr(source, '/') + 1 : source;
+        FILE *in = fopen(source, "rb");
         if (in == NULL)
         {
             fclose(out);

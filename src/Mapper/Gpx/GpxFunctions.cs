@@ -291,6 +291,7 @@ namespace Mapper.Gpx
                         if (trk.extensions != null && trk.extensions.mmtcolor != null) trkColor = common.ToColor(trk.extensions.mmtcolor);
 
                         trk.trackColor = trkColor;
+                        trk.trackWidth = gpx.defaultWidth;
                         if (trk.extensions != null && trk.extensions.mmtvisible != null)
                         {
                             if (trk.extensions.mmtvisible.ToLower().Equals("false"))
@@ -866,6 +867,7 @@ namespace Mapper.Gpx
                     trkpt.ele = rtept.ele;
                     trk.trkseg.trkpts.Add(trkpt);
                 }
+                trk.trackDistance = mapper.trackFunctions.trackDistance(trk.trkseg.trkpts);
                 gpx.trks.Add(trk);
             }
             gpx.rtes.Clear(); // Clear routes so not converted back yet as gpx track not loaded

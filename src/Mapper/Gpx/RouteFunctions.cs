@@ -629,6 +629,8 @@ namespace Mapper.Gpx
 		public void changePen(MapperRoute route, Color color, int width)
 		{
 			route.Stroke = new Pen(color, width);
+			route.RouteBaseColour = color;
+			route.RouteBaseWidth = width;
 			mapper.gpxFunctions.writeGpxFile(route.FilePath); //save the existing route to file to keep it updated
 		}
 

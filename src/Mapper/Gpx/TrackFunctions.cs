@@ -120,7 +120,7 @@ namespace Mapper.Gpx {
             if (gpx == null || (gpx.rtes.Count == 0 && gpx.trks.Count == 0)) return null;
 
             // Always Convert route to track if required
-            if (gpx.rtes.Count == 0) gpx = mapper.gpxFunctions.convertRoutesToTracks(gpx);
+            if (gpx.trks.Count == 0) gpx = mapper.gpxFunctions.convertRoutesToTracks(gpx);
 
             // Create the Track List - NOTE There may be more than one Track in this file
             List<MapperTrack> results = new List<MapperTrack>();            // Function Result
@@ -265,7 +265,9 @@ namespace Mapper.Gpx {
 
         public void changePen(MapperTrack track, Color color, int width) {
             track.Stroke = new Pen(color, width);
-            // The stroke is changed first so that writing the file saves the new colour and width.
+            track.TrackBaseColour = color;
+            track.TrackBaseWidth = width;
+            // The colour and width are changed first so that writing the file saves them.
             mapper.gpxFunctions.writeGpxFile(track.FilePath);
         }
 
