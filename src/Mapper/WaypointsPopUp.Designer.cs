@@ -300,7 +300,6 @@ namespace Mapper
             this.countryButton.TabIndex = 32;
             this.countryButton.Text = "Add Country";
             this.countryButton.UseVisualStyleBackColor = true;
-            this.countryButton.Visible = false;
             this.countryButton.Click += new System.EventHandler(this.countryButton_Click);
             // 
             // pushButton

@@ -1,6 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using Mapper.Markers;
 using Mapper.Properties;
@@ -26,10 +26,11 @@ namespace Mapper.Tests
                     "<wpt lat=\"57.14900\" lon=\"-2.09400\"><name>Aberdeen</name></wpt>\n" +
                     "<wpt lat=\"48.85660\" lon=\"2.35220\"><name>Paris</name></wpt>\n" +
                     "<wpt lat=\"45.92370\" lon=\"6.86940\"><name>Chamonix</name><extensions><mmtextrainfo>Alps</mmtextrainfo></extensions></wpt>");
-                Form1 mapper = home.Start();
-                List<WaypointMarker> markers = mapper.waypointFunctions.waypoints.Markers.Cast<WaypointMarker>().ToList();
-
-                mapper.waypointFunctions.getCountries(markers, markers.First(m => m.Name == "Paris"));
+                WaypointsPopUp popup = new WaypointsPopUp(home.Start(), null);
+                popup.Show();
+                ListBox list = (ListBox)popup.Controls.Find("waypointsListBox", true).Single();
+                list.SelectedItem = list.Items.Cast<WaypointMarker>().Single(m => m.Name == "Paris");
+                ((Button)popup.Controls.Find("countryButton", true).Single()).PerformClick();
 
                 XNamespace gpx = "http://www.topografix.com/GPX/1/1";
                 var wpts = XDocument.Load(file).Root.Elements(gpx + "wpt")
