@@ -62,7 +62,7 @@ namespace Mapper
         private string checkDir(string dir, string name)
         {
             if (dir.Length == 0)
-                dir = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Mapper\" + name;
+                dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Mapper", name);
             Directory.CreateDirectory(dir);
             return dir;
         }

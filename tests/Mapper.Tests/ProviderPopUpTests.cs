@@ -46,44 +46,6 @@ namespace Mapper.Tests
         }
 
         /// <summary>
-        /// While it lives, answers each message box with OK, keeping its text, and each file dialog
-        /// with the file given, or Cancel when there is none.
-        /// </summary>
-        sealed class Answers : IDisposable
-        {
-            public readonly List<string> Messages = new List<string>();
-            readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
-
-            public Answers(string file)
-            {
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.DialogResult == DialogResult.None).ToArray())
-                    {
-                        if (box.GetType().Name == "MessageBoxForm")
-                        {
-                            // Mono's message box keeps its text here.
-                            Messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                            box.DialogResult = DialogResult.OK;
-                        }
-                        else if (box.GetType().Name == "DialogForm")
-                        {
-                            if (file != null)
-                                box.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                            box.Controls.OfType<Button>().Single(b => b.Text == (file != null ? "Open" : "Cancel")).PerformClick();
-                        }
-                    }
-                };
-                timer.Start();
-            }
-
-            public void Dispose()
-            {
-                timer.Dispose();
-            }
-        }
-
-        /// <summary>
         /// Tiles stored a day ago for the provider: 300 KB in all.
         /// </summary>
         static void Store(string cache, int type)
@@ -185,7 +147,7 @@ namespace Mapper.Tests
                 }
                 Form1 mapper = home.Start();
                 using (ProviderPopUp popup = Open(mapper))
-                using (Answers answers = new Answers(file))
+                using (Answers answers = new Answers(dialog => Answers.OpenFile(dialog, file)))
                 {
                     Click(popup, "MBTilesMap");
                     Find<Button>(popup, "buttonOK").PerformClick();
@@ -216,7 +178,7 @@ namespace Mapper.Tests
                 Settings.Default.FranceIgnMapProvider_Pass = "fr-old";
                 Settings.Default.OsMapProvider_Pass = "os-old";
                 using (ProviderPopUp popup = Open(home.Start()))
-                using (Answers answers = new Answers(null))
+                using (Answers answers = new Answers(dialog => Answers.OpenFile(dialog, null)))
                 {
                     TextBox key = Find<TextBox>(popup, "clientKey");
                     Click(popup, "FranceIgnMap");
@@ -259,7 +221,7 @@ namespace Mapper.Tests
                 Store(cache, street);
                 Store(cache, cycle);
                 using (ProviderPopUp popup = Open(mapper))
-                using (Answers answers = new Answers(null))
+                using (Answers answers = new Answers(dialog => Answers.OpenFile(dialog, null)))
                 {
                     Label shown = Find<Label>(popup, "cacheFile");
                     Assert.StartsWith("Map Cache is " + location + @"TileDBv5\en\Data.gmdb ", shown.Text);
@@ -292,7 +254,7 @@ namespace Mapper.Tests
                 Form1 mapper = home.Start();
                 int closings = 0, closingsBeforeCancel = -1;
                 using (ProviderPopUp popup = new ProviderPopUp(mapper._gMap))
-                using (Answers answers = new Answers(null))
+                using (Answers answers = new Answers(dialog => Answers.OpenFile(dialog, null)))
                 {
                     // Mono starts closing a modal form as soon as a button sets its DialogResult.
                     popup.FormClosing += (sender, e) => closings++;

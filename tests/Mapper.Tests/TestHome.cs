@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Mapper.Properties;
 using Xunit;
@@ -25,6 +28,10 @@ namespace Mapper.Tests
         {
             Settings.Default.Reset();
             GMap.NET.GMaps.Instance.MemoryCache.Clear();
+            // Mono's file dialogs start in the last folder, which an earlier test may have deleted,
+            // else on the Desktop.
+            File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono", "mwf_config"));
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             Dir = Path.Combine(Path.GetTempPath(), "mapper-test-" + Guid.NewGuid().ToString("N"));
             RoutesDir = Directory.CreateDirectory(Path.Combine(Dir, "Routes")).FullName;
             TracksDir = Directory.CreateDirectory(Path.Combine(Dir, "Tracks")).FullName;
@@ -76,6 +83,68 @@ namespace Mapper.Tests
             catch (IOException)
             {
             }
+        }
+    }
+
+    /// <summary>
+    /// While it lives, answers each message box the program shows with its first button, keeping
+    /// its text, and hands each other dialog it shows to the given action.
+    /// </summary>
+    public sealed class Answers : IDisposable
+    {
+        public readonly List<string> Messages = new List<string>();
+        readonly Timer timer = new Timer { Interval = 50 };
+
+        public Answers(Action<Form> dialog = null)
+        {
+            HashSet<Form> busy = new HashSet<Form>();
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && f.DialogResult == DialogResult.None).ToArray())
+                {
+                    // Answered after this tick, so that a dialog that the answer opens is answered
+                    // by the next ticks; one not ready yet is tried again at the next tick (an
+                    // exception here would open Mono's own error dialog and stop the test).
+                    if (!busy.Add(box)) continue;
+                    box.BeginInvoke((Action)(() =>
+                    {
+                        try
+                        {
+                            if (box.GetType().Name == "MessageBoxForm")
+                            {
+                                // Mono's message box keeps its text here.
+                                string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+                                box.AcceptButton.PerformClick();
+                                Messages.Add(text);
+                            }
+                            else if (dialog != null)
+                            {
+                                dialog(box);
+                            }
+                        }
+                        catch (Exception)
+                        {
+                        }
+                        busy.Remove(box);
+                    }));
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// Answers Mono's file dialog with the file, or Cancel when there is none.
+        /// </summary>
+        public static void OpenFile(Form dialog, string file)
+        {
+            if (file != null)
+                dialog.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+            dialog.Controls.OfType<Button>().Single(b => b.Text == (file != null ? "Open" : "Cancel")).PerformClick();
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
         }
     }
 }

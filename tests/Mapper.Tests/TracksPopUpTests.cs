@@ -44,44 +44,6 @@ namespace Mapper.Tests
             return Find<ListBox>(popup, "tracksListBox").Items.Cast<TracksPopUp.TrackFile>().Select(t => t.Text).ToArray();
         }
 
-        /// <summary>
-        /// While it lives, answers each message box with Yes, the phone's list with Name, and the
-        /// file dialog with Name as the file.
-        /// </summary>
-        sealed class Answers : IDisposable
-        {
-            public string Name;
-            readonly Timer timer = new Timer { Interval = 50 };
-
-            public Answers()
-            {
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.DialogResult == DialogResult.None).ToArray())
-                    {
-                        if (box.GetType().Name == "MessageBoxForm")
-                            box.DialogResult = DialogResult.Yes;
-                        else if (box is GpxPopUp)
-                        {
-                            Find<ListBox>(box, "gpxListBox").SelectedItem = Name;
-                            Click(box, "buttonOK");
-                        }
-                        else if (box.GetType().Name == "DialogForm")
-                        {
-                            box.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = Name;
-                            box.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
-                        }
-                    }
-                };
-                timer.Start();
-            }
-
-            public void Dispose()
-            {
-                timer.Dispose();
-            }
-        }
-
         [Fact]
         public void ListShowsTracksSortedInTheirColoursAndTheSelectedOnesLength()
         {
@@ -207,9 +169,8 @@ namespace Mapper.Tests
                 string far = home.Gpx(home.Dir, "TR_Alpha", Alpha);
                 home.Gpx(Directory.CreateDirectory(Path.Combine(home.TracksDir, "sub")).FullName, "TR_Sub", Ride.Replace("TR_Ride", "TR_Sub"));
                 using (TracksPopUp popup = Open(home.Start(), 0))
-                using (Answers answers = new Answers())
+                using (new Answers(dialog => Answers.OpenFile(dialog, far)))
                 {
-                    answers.Name = far;
                     Click(popup, "loadButton");
                     Assert.Equal(new[] { "TR_Alpha", "TR_Ride" }, Listed(popup));
                     Assert.Equal("TR_Alpha", Find<ListBox>(popup, "tracksListBox").Text);
@@ -236,8 +197,13 @@ namespace Mapper.Tests
                 string alpha = home.Gpx(home.TracksDir, "TR_Alpha", Alpha);
                 home.Gpx(phone, "TR_Ride", "<!-- phone's own -->");
                 home.Gpx(phone, "TR_Far", Alpha.Replace("TR_Alpha", "TR_Far"));
+                string pull = null;
                 using (TracksPopUp popup = Open(home.Start(), 0))
-                using (Answers answers = new Answers())
+                using (new Answers(dialog =>
+                {
+                    Find<ListBox>(dialog, "gpxListBox").SelectedItem = pull;
+                    Click(dialog, "buttonOK");
+                }))
                 {
                     Click(popup, "pushButton");
                     Assert.Equal(File.ReadAllText(alpha), File.ReadAllText(Path.Combine(phone, "TR_Alpha.gpx")));
@@ -245,10 +211,10 @@ namespace Mapper.Tests
                     Click(popup, "pushButton");
                     Assert.Contains("phone's own", File.ReadAllText(Path.Combine(phone, "TR_Ride.gpx")));
 
-                    answers.Name = "TR_Ride";
+                    pull = "TR_Ride";
                     Click(popup, "pullButton");
                     Assert.DoesNotContain("phone's own", File.ReadAllText(ride));
-                    answers.Name = "TR_Far";
+                    pull = "TR_Far";
                     Click(popup, "pullButton");
                     Assert.True(File.Exists(Path.Combine(home.TracksDir, "TR_Far.gpx")));
                     Assert.Equal("TR_Far", Find<ListBox>(popup, "tracksListBox").Text);

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Mapper.Markers;
-using Mapper.Popups;
 using Mapper.Properties;
 using Xunit;
 
@@ -63,42 +62,6 @@ namespace Mapper.Tests
         static Gpx.XmlSerializeGpx.Wpt Saved(TestHome home, string file, string name)
         {
             return home.Mapper.gpxFunctions.ReadGpxFile(Path.Combine(home.WaypointsDir, file + ".gpx")).wpts.Single(w => w.name == name);
-        }
-
-        /// <summary>
-        /// While it lives, answers each message box with Yes (keeping its text) and hands each other
-        /// modal dialog to the given action.
-        /// </summary>
-        sealed class Answers : IDisposable
-        {
-            public readonly List<string> Messages = new List<string>();
-            readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
-
-            public Answers(Action<Form> dialog = null)
-            {
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.DialogResult == DialogResult.None).ToArray())
-                    {
-                        if (box.GetType().Name == "MessageBoxForm")
-                        {
-                            // Mono's message box keeps its text here.
-                            Messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-                            box.DialogResult = DialogResult.Yes;
-                        }
-                        else if (dialog != null)
-                        {
-                            dialog(box);
-                        }
-                    }
-                };
-                timer.Start();
-            }
-
-            public void Dispose()
-            {
-                timer.Dispose();
-            }
         }
 
         [Fact]
@@ -236,20 +199,19 @@ namespace Mapper.Tests
                 Assert.Matches(@"^Waypoints_\d+-\d{6}\.gpx$", Path.GetFileName(package));
                 Assert.Equal(new[] { "Alpha", "Bravo" }, home.Mapper.gpxFunctions.ReadGpxFile(package).wpts.Select(w => w.name));
 
+                // Mono's file dialog remembers the folder it opened in for later dialogs: one that stays.
+                Settings.Default.WaypointsDir = Path.GetTempPath();
                 foreach (string lat in new[] { "52", "53" })
                 {
                     string far = home.Gpx(home.Dir, "Far", "<wpt lat=\"" + lat + "\" lon=\"-2\"><name>Far</name></wpt>");
-                    using (new Answers(dialog =>
-                    {
-                        dialog.Controls.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = far;
-                        dialog.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
-                    }))
+                    using (new Answers(dialog => Answers.OpenFile(dialog, far)))
                     {
                         Click(popup, "loadButton");
                     }
                 }
                 Assert.Equal(new[] { "Alpha", "Bravo", "Charlie", "Far" }, Listed(popup));
                 Assert.Equal(53, Marker(home, "Far").Position.Lat);
+                Settings.Default.WaypointsDir = home.WaypointsDir;
 
                 home.Gpx(home.WaypointsDir, "Golf", "<wpt lat=\"51\" lon=\"-1\"><name>Golf</name></wpt>");
                 using (new Answers())
