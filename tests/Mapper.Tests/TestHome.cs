@@ -59,6 +59,19 @@ namespace Mapper.Tests
         }
 
         /// <summary>
+        /// A phone "Pixel" whose drive "Internal storage" holds GPX\routes, GPX\tracks and
+        /// GPX\waypoints; gives back its GPX folder.
+        /// </summary>
+        public string Phone()
+        {
+            string root = Path.Combine(Dir, "devices");
+            foreach (string folder in new[] { "routes", "tracks", "waypoints" })
+                Directory.CreateDirectory(Path.Combine(root, "Pixel", "Internal storage", "GPX", folder));
+            Environment.SetEnvironmentVariable("MEDIADEVICES_ROOT", root);
+            return Path.Combine(root, "Pixel", "Internal storage", "GPX");
+        }
+
+        /// <summary>
         /// Shows the window and lets it work until the condition holds or the time runs out.
         /// </summary>
         public static bool Pump(Func<bool> done, int millis = 5000)
@@ -75,6 +88,10 @@ namespace Mapper.Tests
         public void Dispose()
         {
             if (Mapper != null) Mapper.Dispose();
+            // Fonts and bitmaps left to the finalizer are freed here, while nothing else draws:
+            // Mono's drawing library can crash when it frees a font as another is in use.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             Settings.Default.Reset();
             try
             {

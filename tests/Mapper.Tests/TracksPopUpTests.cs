@@ -189,8 +189,7 @@ namespace Mapper.Tests
         {
             using (TestHome home = new TestHome())
             {
-                string phone = Directory.CreateDirectory(Path.Combine(home.Dir, "devices", "Pixel", "Internal storage", "GPX", "tracks")).FullName;
-                Environment.SetEnvironmentVariable("MEDIADEVICES_ROOT", Path.Combine(home.Dir, "devices"));
+                string phone = Path.Combine(home.Phone(), "tracks");
                 Settings.Default.UsbTracksDevice = "Pixel";
                 Settings.Default.UsbTracksDir = @"\Internal storage\GPX\tracks";
                 string ride = home.Gpx(home.TracksDir, "TR_Ride", Ride);

@@ -11,18 +11,6 @@ namespace Mapper.Tests
 {
     public class UsbTests
     {
-        /// <summary>
-        /// A phone "Pixel" whose drive "Internal storage" holds GPX\routes, GPX\tracks and GPX\waypoints.
-        /// </summary>
-        static string Phone(TestHome home)
-        {
-            string root = Path.Combine(home.Dir, "devices");
-            foreach (string folder in new[] { "routes", "tracks", "waypoints" })
-                Directory.CreateDirectory(Path.Combine(root, "Pixel", "Internal storage", "GPX", folder));
-            Environment.SetEnvironmentVariable("MEDIADEVICES_ROOT", root);
-            return Path.Combine(root, "Pixel", "Internal storage", "GPX");
-        }
-
         static T Find<T>(Form form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true).Single();
@@ -43,7 +31,7 @@ namespace Mapper.Tests
         {
             using (TestHome home = new TestHome())
             {
-                Phone(home);
+                home.Phone();
                 string[] listed = null;
                 UsbPopUp usb = new UsbPopUp();
                 usb.Show();
@@ -86,7 +74,7 @@ namespace Mapper.Tests
         {
             using (TestHome home = new TestHome())
             {
-                Phone(home);
+                home.Phone();
                 Settings.Default.UsbTracksDevice = "Garmin";
                 Settings.Default.UsbTracksDir = @"\Internal storage\GPX\tracks";
                 using (UsbPopUp usb = new UsbPopUp())
@@ -102,7 +90,7 @@ namespace Mapper.Tests
         {
             using (TestHome home = new TestHome())
             {
-                string gpx = Phone(home);
+                string gpx = home.Phone();
                 File.WriteAllText(Path.Combine(gpx, "waypoints", "Cairn.gpx"), "");
                 File.WriteAllText(Path.Combine(gpx, "routes", "Ridge.gpx"), "");
                 File.WriteAllText(Path.Combine(gpx, "routes", "Coast.gpx"), "");

@@ -242,8 +242,7 @@ namespace Mapper.Tests
         {
             using (TestHome home = new TestHome())
             {
-                string phone = Directory.CreateDirectory(Path.Combine(home.Dir, "devices", "Pixel", "Internal storage", "GPX", "waypoints")).FullName;
-                Environment.SetEnvironmentVariable("MEDIADEVICES_ROOT", Path.Combine(home.Dir, "devices"));
+                string phone = Path.Combine(home.Phone(), "waypoints");
                 Settings.Default.UsbWaypointsDevice = "Pixel";
                 Settings.Default.UsbWaypointsDir = @"\Internal storage\GPX\waypoints";
                 home.Gpx(phone, "Remote", "<wpt lat=\"50\" lon=\"-3\"><name>Remote</name></wpt>");
