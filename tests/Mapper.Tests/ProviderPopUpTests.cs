@@ -127,24 +127,7 @@ namespace Mapper.Tests
         {
             using (TestHome home = new TestHome())
             {
-                // One lime tile at zoom 10, holding the file's centre.
-                string file = Path.Combine(home.Dir, "small.mbtiles");
-                GPoint tile = MercatorProjection.Instance.FromLatLngToPixel(new PointLatLng(50.9, -1.4), 10);
-                using (SQLiteConnection db = new SQLiteConnection("Data Source=" + file))
-                using (Bitmap lime = new Bitmap(256, 256))
-                using (Graphics g = Graphics.FromImage(lime))
-                using (MemoryStream png = new MemoryStream())
-                {
-                    g.Clear(Color.Lime);
-                    lime.Save(png, ImageFormat.Png);
-                    db.Open();
-                    SQLiteCommand command = new SQLiteCommand("CREATE TABLE metadata (name text, value text); CREATE TABLE tiles (zoom_level integer, tile_column integer, tile_row integer, tile_data blob);" +
-                        "INSERT INTO metadata VALUES ('minzoom', '10'), ('maxzoom', '10'), ('center', '-1.4,50.9,10'); INSERT INTO tiles VALUES (10, @x, @y, @data)", db);
-                    command.Parameters.AddWithValue("@x", tile.X / 256);
-                    command.Parameters.AddWithValue("@y", (1 << 10) - 1 - tile.Y / 256);
-                    command.Parameters.AddWithValue("@data", png.ToArray());
-                    command.ExecuteNonQuery();
-                }
+                string file = home.MBTiles("('minzoom', '10'), ('maxzoom', '10'), ('center', '-1.4,50.9,10')");
                 Form1 mapper = home.Start();
                 using (ProviderPopUp popup = Open(mapper))
                 using (Answers answers = new Answers(dialog => Answers.OpenFile(dialog, file)))

@@ -52,18 +52,6 @@ namespace Mapper.Tests
             return false;
         }
 
-        static byte[] Tile(Color colour)
-        {
-            using (Bitmap tile = new Bitmap(256, 256))
-            using (Graphics g = Graphics.FromImage(tile))
-            using (MemoryStream png = new MemoryStream())
-            {
-                g.Clear(colour);
-                tile.Save(png, ImageFormat.Png);
-                return png.ToArray();
-            }
-        }
-
         [Fact]
         public void WindowOpensWithRoutesTracksAndWaypointsOfItsFolders()
         {
@@ -94,32 +82,12 @@ namespace Mapper.Tests
             }
         }
 
-        /// <summary>
-        /// An .mbtiles file with the given metadata rows and one lime tile at zoom 10 holding (50.9, -1.4).
-        /// </summary>
-        static string MBTiles(TestHome home, string metadata)
-        {
-            string file = Path.Combine(home.Dir, "small.mbtiles");
-            GPoint tile = MercatorProjection.Instance.FromLatLngToPixel(new PointLatLng(50.9, -1.4), 10);
-            using (SQLiteConnection db = new SQLiteConnection("Data Source=" + file))
-            {
-                db.Open();
-                SQLiteCommand command = new SQLiteCommand("CREATE TABLE metadata (name text, value text); CREATE TABLE tiles (zoom_level integer, tile_column integer, tile_row integer, tile_data blob);" +
-                    "INSERT INTO metadata VALUES " + metadata + "; INSERT INTO tiles VALUES (10, @x, @y, @data)", db);
-                command.Parameters.AddWithValue("@x", tile.X / 256);
-                command.Parameters.AddWithValue("@y", (1 << 10) - 1 - tile.Y / 256);
-                command.Parameters.AddWithValue("@data", Tile(Color.Lime));
-                command.ExecuteNonQuery();
-            }
-            return file;
-        }
-
         [Fact]
         public void MBTilesMapShowsItsTilesCentredOnItsCentre()
         {
             using (TestHome home = new TestHome())
             {
-                string file = MBTiles(home, "('minzoom', '10'), ('maxzoom', '10'), ('format', 'png'), ('center', '-1.4,50.9,10')");
+                string file = home.MBTiles("('minzoom', '10'), ('maxzoom', '10'), ('format', 'png'), ('center', '-1.4,50.9,10')");
                 Settings.Default.CurrentProvider = "MBTilesMapProvider";
                 Settings.Default.CurrentMap = file;
                 Form1 mapper = home.Start();
@@ -149,7 +117,7 @@ namespace Mapper.Tests
                     command.Parameters.AddWithValue("@x", pixel.X / 256);
                     command.Parameters.AddWithValue("@y", pixel.Y / 256);
                     command.Parameters.AddWithValue("@zoom", (int)mapper._gMap.Zoom);
-                    command.Parameters.AddWithValue("@tile", Tile(Color.Orange));
+                    command.Parameters.AddWithValue("@tile", TestHome.Tile(Color.Orange));
                     command.Parameters.AddWithValue("@time", DateTime.Now);
                     command.ExecuteNonQuery();
                 }
@@ -213,7 +181,7 @@ namespace Mapper.Tests
         {
             using (TestHome home = new TestHome())
             {
-                MBTilesMapProvider.Instance.setMap(MBTiles(home, "('format', 'pbf'), ('bounds', '-2,50,-1,52')"));
+                MBTilesMapProvider.Instance.setMap(home.MBTiles("('format', 'pbf'), ('bounds', '-2,50,-1,52')"));
                 Assert.Equal(10, MBTilesMapProvider.Instance.MinZoom);
                 Assert.Equal(10, MBTilesMapProvider.Instance.MaxZoom);
                 Assert.Equal(new PointLatLng(51, -1.5), MBTilesMapProvider.Instance.Center());

@@ -1,9 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using GMap.NET;
+using GMap.NET.Projections;
 using Mapper.Properties;
 using Xunit;
 
@@ -69,6 +74,38 @@ namespace Mapper.Tests
                 Directory.CreateDirectory(Path.Combine(root, "Pixel", "Internal storage", "GPX", folder));
             Environment.SetEnvironmentVariable("MEDIADEVICES_ROOT", root);
             return Path.Combine(root, "Pixel", "Internal storage", "GPX");
+        }
+
+        /// <summary>
+        /// An .mbtiles file with the given metadata rows and one lime tile at zoom 10 holding (50.9, -1.4).
+        /// </summary>
+        public string MBTiles(string metadata)
+        {
+            string file = Path.Combine(Dir, "small.mbtiles");
+            GPoint tile = MercatorProjection.Instance.FromLatLngToPixel(new PointLatLng(50.9, -1.4), 10);
+            using (SQLiteConnection db = new SQLiteConnection("Data Source=" + file))
+            {
+                db.Open();
+                SQLiteCommand command = new SQLiteCommand("CREATE TABLE metadata (name text, value text); CREATE TABLE tiles (zoom_level integer, tile_column integer, tile_row integer, tile_data blob);" +
+                    "INSERT INTO metadata VALUES " + metadata + "; INSERT INTO tiles VALUES (10, @x, @y, @data)", db);
+                command.Parameters.AddWithValue("@x", tile.X / 256);
+                command.Parameters.AddWithValue("@y", (1 << 10) - 1 - tile.Y / 256);
+                command.Parameters.AddWithValue("@data", Tile(Color.Lime));
+                command.ExecuteNonQuery();
+            }
+            return file;
+        }
+
+        public static byte[] Tile(Color colour)
+        {
+            using (Bitmap tile = new Bitmap(256, 256))
+            using (Graphics g = Graphics.FromImage(tile))
+            using (MemoryStream png = new MemoryStream())
+            {
+                g.Clear(colour);
+                tile.Save(png, ImageFormat.Png);
+                return png.ToArray();
+            }
         }
 
         /// <summary>
