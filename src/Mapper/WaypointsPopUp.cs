@@ -675,9 +675,8 @@ namespace Mapper
                                 break;
                             }
                         }
-                        // refreshList treats 0 as "no selection" when no search is active, so the
-                        // index is passed shifted by one; this lands one row after the match.
-                        refreshList(selectedIndex + 1); 
+                        refreshList(0);
+                        waypointsListBox.SelectedIndex = ((List<WaypointMarker>)waypointsListBox.DataSource).IndexOf(allWaypointMarkers[selectedIndex]);
                     }
                 }
                 catch (Exception ex)

@@ -200,9 +200,10 @@ namespace Mapper.Tests
                 Form1 mapper = home.Start();
                 string location = mapper._gMap.Manager.PrimaryCache.CacheLocation;
                 string cache = Path.Combine(location, "TileDBv5", "en", "Data.gmdb");
-                int street = OpenStreetMapProvider.Instance.DbId, cycle = OpenCycleMapProvider.Instance.DbId;
+                int street = OpenStreetMapProvider.Instance.DbId, cycle = OpenCycleMapProvider.Instance.DbId, tiles = MBTilesMapProvider.Instance.DbId;
                 Store(cache, street);
                 Store(cache, cycle);
+                Store(cache, tiles);
                 using (ProviderPopUp popup = Open(mapper))
                 using (Answers answers = new Answers(dialog => Answers.OpenFile(dialog, null)))
                 {
@@ -218,13 +219,18 @@ namespace Mapper.Tests
                     Assert.True(new FileInfo(cache).Length < size);
                     Assert.NotEqual(full, shown.Text);
 
+                    Click(popup, "MBTilesMap");
+                    Find<Button>(popup, "clearCacheButton").PerformClick();
+                    Assert.Equal(0, Count(cache, tiles));
+                    Assert.Equal(3, Count(cache, cycle));
+
                     string half = shown.Text;
                     size = new FileInfo(cache).Length;
                     Find<Button>(popup, "clearAllButton").PerformClick();
                     Assert.Equal(0, Count(cache, cycle));
                     Assert.True(new FileInfo(cache).Length < size);
                     Assert.NotEqual(half, shown.Text);
-                    Assert.Equal(new[] { "Are You sure?", "Done. Cache is clear.", "Are You sure?", "Done. Cache is clear." }, answers.Messages);
+                    Assert.Equal(new[] { "Are You sure?", "Done. Cache is clear.", "Are You sure?", "Done. Cache is clear.", "Are You sure?", "Done. Cache is clear." }, answers.Messages);
                 }
             }
         }

@@ -49,6 +49,11 @@ namespace Mapper.Tests
             return Find<ListBox>(popup, "waypointsListBox").Items.Cast<WaypointMarker>().Select(m => m.Name).ToArray();
         }
 
+        static string Selected(WaypointsPopUp popup)
+        {
+            return ((WaypointMarker)Find<ListBox>(popup, "waypointsListBox").SelectedItem).Name;
+        }
+
         static void Select(WaypointsPopUp popup, string name)
         {
             Find<ListBox>(popup, "waypointsListBox").SelectedIndex = Array.IndexOf(Listed(popup), name);
@@ -211,6 +216,13 @@ namespace Mapper.Tests
                 }
                 Assert.Equal(new[] { "Alpha", "Bravo", "Charlie", "Far" }, Listed(popup));
                 Assert.Equal(53, Marker(home, "Far").Position.Lat);
+                Assert.Equal("Far", Selected(popup));
+                string abbey = home.Gpx(home.Dir, "Abbey", "<wpt lat=\"52\" lon=\"-2\"><name>Abbey</name></wpt>");
+                using (new Answers(dialog => Answers.OpenFile(dialog, abbey)))
+                {
+                    Click(popup, "loadButton");
+                }
+                Assert.Equal("Abbey", Selected(popup));
                 Settings.Default.WaypointsDir = home.WaypointsDir;
 
                 home.Gpx(home.WaypointsDir, "Golf", "<wpt lat=\"51\" lon=\"-1\"><name>Golf</name></wpt>");

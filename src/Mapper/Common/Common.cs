@@ -40,10 +40,7 @@ namespace Mapper.Common
             switch (mapProvider)
             {
                 case "MBTilesMapProvider":
-                    // This reuses the provider already set on the control rather than a singleton.
-                    // The cast throws InvalidCastException if the control is not currently showing
-                    // an MBTiles source.
-                    return (GMap.NET.MapProviders.MBTilesMapProvider)gmap.MapProvider;
+                    return MBTilesMapProvider.Instance;
                 case "OpenStreetMapProvider":
                     return OpenStreetMapProvider.Instance;
                 case "OpenStreet4UMapProvider":
