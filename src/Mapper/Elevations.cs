@@ -120,14 +120,18 @@ namespace Mapper
 
                     string srtmZipFileName = deduceSrtmZipFile(srtmId);
                     if (File.Exists(srtmZipFileName))
-                        return;
+                    {
+                        srtmIds.RemoveAt(0);
+                        continue;
+                    }
                     if (!Directory.Exists(extractedFileFolder))
                     {
                         Directory.CreateDirectory(extractedFileFolder);
                     }
+                    CookieAwareWebClient webClient = null;
                     try
                     {
-                        var webClient = new CookieAwareWebClient();
+                        webClient = new CookieAwareWebClient();
                         string urs = "https://urs.earthdata.nasa.gov";    // Earthdata URS
                         CredentialCache myCache = new CredentialCache();
                         // Basic credentials are registered for the Earthdata login host only, so
@@ -137,15 +141,16 @@ namespace Mapper
                         await webClient.DownloadFileTaskAsync(new Uri(url), tempFilePath);
                         webClient.Dispose();
                         webClient = null;
-                        srtmIds.RemoveAt(0);
                         if (File.Exists(tempFilePath))
                         {
                             if(File.Exists(srtmZipFileName)) File.Delete(srtmZipFileName);
                             File.Move(tempFilePath, srtmZipFileName);
                         }
+                        srtmIds.RemoveAt(0);
                     }
                     catch (Exception)
                     {
+                        if (webClient != null) webClient.Dispose();
                         if (File.Exists(tempFilePath)) File.Delete(tempFilePath);
                         // The head is removed on failure too, so one bad tile cannot stall the
                         // queue. A later lookup may queue it again.
@@ -174,26 +179,31 @@ namespace Mapper
 
                     string srtmZipFileName = deduceViewfinderZipFile(srtmId);
                     if (File.Exists(srtmZipFileName))
-                        return;
+                    {
+                        srtmIds.RemoveAt(0);
+                        continue;
+                    }
                     if (!Directory.Exists(viewfinderDir))
                     {
                         Directory.CreateDirectory(viewfinderDir);
                     }
+                    CookieAwareWebClient webClient = null;
                     try
                     {
-                        var webClient = new CookieAwareWebClient();
+                        webClient = new CookieAwareWebClient();
                         await webClient.DownloadFileTaskAsync(new Uri(url), tempFilePath);
                         webClient.Dispose();
                         webClient = null;
-                        srtmIds.RemoveAt(0);
                         if (File.Exists(tempFilePath))
                         {
                             if (File.Exists(srtmZipFileName)) File.Delete(srtmZipFileName);
                             File.Move(tempFilePath, srtmZipFileName);
                         }
+                        srtmIds.RemoveAt(0);
                     }
                     catch (Exception)
                     {
+                        if (webClient != null) webClient.Dispose();
                         if (File.Exists(tempFilePath)) File.Delete(tempFilePath);
                         srtmIds.RemoveAt(0);
                     }
@@ -204,7 +214,7 @@ namespace Mapper
 
         public int getSrtmEle(SrtmId srtmId, PointLatLng position)
         {
-            int alt = 0;
+            int alt = noData;
             if (cachedSrtmId.Equals(srtmId.id))
             {
                 alt = readCachedStream(srtmId, position.Lat, position.Lng);
@@ -216,8 +226,8 @@ namespace Mapper
                 {
                     using (ZipArchive archive = ZipFile.Open(srtmZipFileName, ZipArchiveMode.Read))
                     {
-                        // Tries the entry name from srtmId's string form, then the lower-case id.
-                        ZipArchiveEntry fileEntry = archive.GetEntry($"{srtmId}.hgt");
+                        // Tries the entry name from the id as it is, then the lower-case id.
+                        ZipArchiveEntry fileEntry = archive.GetEntry($"{srtmId.id}.hgt");
                         if (fileEntry == null)
                             fileEntry = archive.GetEntry($"{srtmId.id.ToLower()}.hgt");
                         if (fileEntry != null)
@@ -245,7 +255,7 @@ namespace Mapper
 
         public int getViewfinderEle(SrtmId srtmId, PointLatLng position)
         {
-            int alt = 0;
+            int alt = noData;
             if (cachedSrtmId.Equals(srtmId.id))
             {
                 alt = readCachedStream(srtmId, position.Lat, position.Lng);
@@ -404,6 +414,7 @@ namespace Mapper
             if (e.Error == null)
             {
                 internetAvailable = true;
+                e.Result.Close();
             }
         }
     }

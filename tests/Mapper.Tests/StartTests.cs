@@ -133,25 +133,32 @@ namespace Mapper.Tests
         {
             using (TestHome home = new TestHome())
             {
-                // A 3-arc-second SRTM tile where every cell is 123 m, beside one point of a tile with no file.
-                string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Mapper", "Maps", "Elevations", "N51");
-                Directory.CreateDirectory(folder);
-                string zip = Path.Combine(folder, "N51W002.SRTMGL1.hgt.zip");
-                File.Delete(zip);
-                using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
-                using (Stream hgt = archive.CreateEntry("n51w002.hgt").Open())
+                // 3-arc-second SRTM tiles where every cell has one height (a zip with no tile in it
+                // too), beside one point of a tile with no file.
+                Action<string, string, byte> tile = (id, entry, height) =>
                 {
-                    byte[] cells = new byte[1201 * 1201 * 2];
-                    for (int i = 0; i < cells.Length; i += 2) cells[i + 1] = 123;
-                    hgt.Write(cells, 0, cells.Length);
-                }
-                home.Gpx(home.RoutesDir, "Walk", "<rte><name>Walk</name><rtept lat=\"51.06\" lon=\"-1.34\"/><rtept lat=\"40.5\" lon=\"10.5\"/></rte>");
+                    string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Mapper", "Maps", "Elevations", id.Substring(0, 3));
+                    Directory.CreateDirectory(folder);
+                    string zip = Path.Combine(folder, id + ".SRTMGL1.hgt.zip");
+                    File.Delete(zip);
+                    using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
+                    using (Stream hgt = archive.CreateEntry(entry).Open())
+                    {
+                        byte[] cells = new byte[1201 * 1201 * 2];
+                        for (int i = 0; i < cells.Length; i += 2) cells[i + 1] = height;
+                        hgt.Write(cells, 0, cells.Length);
+                    }
+                };
+                tile("N51W002", "n51w002.hgt", 123);
+                tile("N51E000", "N51E000.hgt", 77);
+                tile("N52W002", "readme.txt", 50);
+                home.Gpx(home.RoutesDir, "Walk", "<rte><name>Walk</name><rtept lat=\"51.06\" lon=\"-1.34\"/><rtept lat=\"40.5\" lon=\"10.5\"/>" +
+                    "<rtept lat=\"51.5\" lon=\"0\"/><rtept lat=\"52.5\" lon=\"-1.5\"/></rte>");
                 Form1 mapper = home.Start();
 
                 RoutepointMarker[] points = mapper.markerFunctions.markers.Markers.OfType<RoutepointMarker>().OrderBy(m => m.OrderInRoute).ToArray();
                 Assert.StartsWith("SU ", points[0].GridRef);
-                Assert.Equal(123, points[0].Elevation);
-                Assert.Equal(mapper.elevations.noData, points[1].Elevation);
+                Assert.Equal(new[] { 123, mapper.elevations.noData, 77, mapper.elevations.noData }, points.Select(p => p.Elevation));
             }
         }
 
@@ -187,6 +194,8 @@ namespace Mapper.Tests
                 Assert.Equal(new PointLatLng(51, -1.5), MBTilesMapProvider.Instance.Center());
                 Assert.True(MBTilesMapProvider.Instance.IsVector());
                 Assert.False(MBTilesMapProvider.Instance.withinMap(new PointLatLng(53, -1.5)));
+                // Before any map is loaded, tiles are asked for at the default zooms.
+                Assert.Null(((MBTilesMapProvider)Activator.CreateInstance(typeof(MBTilesMapProvider), true)).GetTileImage(new GPoint(0, 0), 10));
             }
         }
 

@@ -50,7 +50,7 @@ namespace Mapper.Gpx
 				string tmp = ((int)(Math.Floor(-lat + 1))).ToString("D2", CultureInfo.InvariantCulture);
 				id += tmp;
 			}
-			if (lng > 0 && lng <= 180)     // East if east of the prime meridian, up to and including 180
+			if (lng >= 0 && lng <= 180)     // East if on or east of the prime meridian, up to and including 180
 			{
 				id += "E";
 				string tmp = ((int)(Math.Floor(lng))).ToString("D3", CultureInfo.InvariantCulture);
@@ -60,7 +60,7 @@ namespace Mapper.Gpx
 			{
 				id += "W";
 				// A whole-number west longitude names its own tile; e.g. -2.0 gives W002, while
-				// -2.4 gives W003. Longitude 0 gives W000.
+				// -2.4 gives W003.
 				if (lng % 1 == 0)  // isInteger
 				{
 					string tmp = ((int)(-lng)).ToString("D3", CultureInfo.InvariantCulture);
@@ -103,9 +103,9 @@ namespace Mapper.Gpx
 				// offset N(lat)S(lng), centred at 000, from 1-72 positive East from 180W to 174W
 				double offsetEw = (Math.Floor(lng + 180) % 360);
 				int offsetEw2 = 0;
-				// A longitude of exactly -180 or 180 gives column 00 rather than 01.
+				// Longitudes from -180 to -179, and exactly 180, give column 01.
 				if (offsetEw == 0)
-					offsetEw2 = 0;
+					offsetEw2 = 1;
 				else
 					offsetEw2 = (int)(Math.Floor(offsetEw / 6)) + 1;  // one based not zero based
 				string viewfinderDegrees = (offsetEw2).ToString("D2", CultureInfo.InvariantCulture);

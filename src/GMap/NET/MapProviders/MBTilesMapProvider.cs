@@ -112,8 +112,8 @@ namespace GMap.NET.MapProviders {
         }
 
         public override PureImage GetTileImage(GPoint pos, int zoom) {
-            // Zooms outside the database's range get null without querying it.
-            if (zoom > MaxZoom || zoom < MinZoom) {
+            // With no database loaded yet, or zooms outside its range, null comes without querying it.
+            if (_mbtiles == null || zoom > MaxZoom || zoom < MinZoom) {
                 return null;
             }
             else {
