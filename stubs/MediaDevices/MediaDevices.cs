@@ -83,6 +83,14 @@ namespace MediaDevices
             File.Copy(source, Resolve(path));
         }
 
+        // Gives the file at path the name newName in its folder.
+        public void Rename(string path, string newName)
+        {
+            CheckConnected();
+            string real = Resolve(path);
+            File.Move(real, Path.Combine(Path.GetDirectoryName(real), newName));
+        }
+
         public void DownloadFile(string path, Stream stream)
         {
             CheckConnected();

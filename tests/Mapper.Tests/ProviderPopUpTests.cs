@@ -119,6 +119,14 @@ namespace Mapper.Tests
                 Assert.Equal("BingMapProvider", Settings.Default.CurrentProvider);
                 mapper.setMapProvider();
                 Assert.Same(BingMapProvider.Instance, mapper._gMap.MapProvider);
+
+                // Saved by an older version, whose list held them.
+                foreach (GMapProvider czech in new GMapProvider[] { CzechTuristMapProvider.Instance, CzechTuristMapProviderOld.Instance })
+                {
+                    Settings.Default.CurrentProvider = czech.Name + "Provider";
+                    mapper.setMapProvider();
+                    Assert.Same(czech, mapper._gMap.MapProvider);
+                }
             }
         }
 

@@ -209,6 +209,9 @@ namespace Mapper.Tests
                     Find<ListBox>(popup, "tracksListBox").SelectedIndex = 1;
                     Click(popup, "pushButton");
                     Assert.Contains("phone's own", File.ReadAllText(Path.Combine(phone, "TR_Ride.gpx")));
+                    // A push whose local file is gone leaves the device's file of that name.
+                    Assert.False(Common.UsbUtilities.pushTrack(Path.Combine(home.TracksDir, "TR_Gone.gpx"), "TR_Ride"));
+                    Assert.Contains("phone's own", File.ReadAllText(Path.Combine(phone, "TR_Ride.gpx")));
 
                     pull = "TR_Ride";
                     Click(popup, "pullButton");

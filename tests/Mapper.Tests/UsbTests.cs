@@ -70,17 +70,20 @@ namespace Mapper.Tests
         }
 
         [Fact]
-        public void DeviceThatIsNotThereIsMarkedNotConnected()
+        public void DeviceOrFolderThatIsNotThereIsMarkedNotConnected()
         {
             using (TestHome home = new TestHome())
             {
                 home.Phone();
                 Settings.Default.UsbTracksDevice = "Garmin";
                 Settings.Default.UsbTracksDir = @"\Internal storage\GPX\tracks";
+                Settings.Default.UsbWaypointsDevice = "Pixel";
+                Settings.Default.UsbWaypointsDir = @"\Internal storage\GPX\pois";
                 using (UsbPopUp usb = new UsbPopUp())
                 {
                     usb.Show();
                     Assert.Equal("Tracks (Not Connected)", Find<Label>(usb, "tracksLabel").Text);
+                    Assert.Equal("Waypoints (Not Connected)", Find<Label>(usb, "waypointsLabel").Text);
                 }
             }
         }

@@ -272,6 +272,8 @@ namespace Mapper.Tests
                     Click(popup, "pushButton");
                     File.AppendAllText(bravo, " ");
                     Click(popup, "pushButton");
+                    // A push whose local file is gone leaves the device's file of that name, pulled below.
+                    Assert.False(Common.UsbUtilities.pushWaypoint(Path.Combine(home.WaypointsDir, "Gone.gpx"), "Remote"));
                     foreach (string name in new[] { "Remote", "Bravo" })
                     {
                         pull = name;

@@ -136,7 +136,7 @@ namespace Mapper.Common
                 case "CzechHybridOldMapProvider":
                     return CzechHybridMapProviderOld.Instance;
                 case "CzechTuristOldMapProvider":
-                    return CzechSatelliteMapProviderOld.Instance;
+                    return CzechTuristMapProviderOld.Instance;
                 case "CzechHistoryOldMapProvider":
                     return CzechHistoryMapProviderOld.Instance;
                 case "CzechMapProvider":
@@ -146,7 +146,7 @@ namespace Mapper.Common
                 case "CzechHybridMapProvider":
                     return CzechHybridMapProvider.Instance;
                 case "CzechTuristMapProvider":
-                    return CzechSatelliteMapProvider.Instance;
+                    return CzechTuristMapProvider.Instance;
                 case "CzechTuristWinterMapProvider":
                     return CzechTuristWinterMapProvider.Instance;
                 case "CzechHistoryMapProvider":
@@ -414,12 +414,19 @@ namespace Mapper.Common
             string geocodeUrl = "https://api.postcodes.io/postcodes?lon=" + longitude.ToString("F5") + "&lat=" + latitude.ToString("F5");
 
             // web client call the URL  
-            WebClient webclient = new WebClient();
-            byte[] data = webclient.DownloadData(geocodeUrl);
+            byte[] data;
+            using (WebClient webclient = new WebClient())
+            {
+                data = webclient.DownloadData(geocodeUrl);
+            }
 
             // deserialize the data stream from the POSTCODES.IO reponse  
             var deserialized = new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(PostcodesIoPostcodesResponse));
-            PostcodesIoPostcodesResponse r = (PostcodesIoPostcodesResponse)deserialized.ReadObject(new MemoryStream(data));
+            PostcodesIoPostcodesResponse r;
+            using (MemoryStream stream = new MemoryStream(data))
+            {
+                r = (PostcodesIoPostcodesResponse)deserialized.ReadObject(stream);
+            }
 
             // you could loop through multiple results in case multiple postcodes are returned
             if (r != null && r.results!=null && r.results.Length>0)
@@ -558,8 +565,10 @@ namespace Mapper.Common
                     var url = "https://maps.googleapis.com/maps/api/geocode/xml?latlng=" + lat.ToString("F5") + "," + lng.ToString("F5") + "&sensor=true&key=YOUR_API_KEY";
 
                     var stream = w.OpenRead(url);
-                    var sr = new StreamReader(stream);
-                    s = sr.ReadToEnd();
+                    using (var sr = new StreamReader(stream))
+                    {
+                        s = sr.ReadToEnd();
+                    }
 
 
                 }

@@ -124,12 +124,12 @@ namespace Mapper.Common
                     // Index 2 skips the empty leading segment and the volume label, so only the
                     // folder names below the drive root are walked; "\Internal storage\GPX\Routes"
                     // looks up "GPX" and then "Routes".
-                    for (int index = 2; index < words.Length; index++)
+                    for (int index = 2; index < words.Length && directory != null; index++)
                     {
                         IEnumerable<MediaDirectoryInfo> directories = directory.EnumerateDirectories(words[index], SearchOption.TopDirectoryOnly);
-                        // The last match found wins; if a segment has no match, directory stays at
-                        // the previous level, so a missing folder yields its nearest existing
-                        // ancestor rather than null.
+                        // The last match found wins; if a segment has no match, directory becomes
+                        // null and the walk stops, so a missing folder yields null.
+                        directory = null;
                         foreach (MediaDirectoryInfo currentdirectory in directories)
                         {
                             directory = currentdirectory;
@@ -593,16 +593,20 @@ namespace Mapper.Common
             {
                 string remoteFilePath = routesDirectory.FullName + "\\" + routeName + ".gpx";
 
-                // Any existing file of the same name is deleted first so the upload replaces it
-                // instead of failing or producing a duplicate.
-                if (selectedDevice.FileExists(remoteFilePath))
+                // The route is uploaded under a passing name; only once that has worked is any file
+                // of the same name deleted and the upload given its name, so a failed push leaves
+                // the device's file as it was. pushFile disconnects the device when done, so it is
+                // connected again here.
+                result = pushFile(selectedDevice, localFilePath, remoteFilePath + ".part");
+                if (result)
                 {
-                    selectedDevice.DeleteFile(remoteFilePath);
+                    connectDevice(selectedDevice);
+                    if (selectedDevice.FileExists(remoteFilePath))
+                    {
+                        selectedDevice.DeleteFile(remoteFilePath);
+                    }
+                    selectedDevice.Rename(remoteFilePath + ".part", routeName + ".gpx");
                 }
-
-                // pushFile disconnects the device when done, so the disconnect below may find it
-                // already closed.
-                result = pushFile(selectedDevice, localFilePath, remoteFilePath);
             }
 
             disconnectDevice(selectedDevice);
@@ -781,12 +785,17 @@ namespace Mapper.Common
                 // whatever folder the track setting resolves to.
                 string remoteFilePath = tracksDirectory.FullName + "\\" + trackName + ".gpx";
 
-                if (selectedDevice.FileExists(remoteFilePath))
+                // As with routes, the old file is replaced only once the upload has worked.
+                result = pushFile(selectedDevice, localFilePath, remoteFilePath + ".part");
+                if (result)
                 {
-                    selectedDevice.DeleteFile(remoteFilePath);
+                    connectDevice(selectedDevice);
+                    if (selectedDevice.FileExists(remoteFilePath))
+                    {
+                        selectedDevice.DeleteFile(remoteFilePath);
+                    }
+                    selectedDevice.Rename(remoteFilePath + ".part", trackName + ".gpx");
                 }
-
-                result = pushFile(selectedDevice, localFilePath, remoteFilePath);
             }
 
             disconnectDevice(selectedDevice);
@@ -973,13 +982,18 @@ namespace Mapper.Common
             {
                 string remoteFilePath = waypointsDirectory.FullName + "\\" + waypointName + ".gpx";
 
-                if (selectedDevice.FileExists(remoteFilePath))
+                result = pushFile(selectedDevice, localFilePath, remoteFilePath + ".part");
+                if (result)
                 {
-                    // The old waypoint file is removed first so the upload replaces it.
-                    selectedDevice.DeleteFile(remoteFilePath);
+                    connectDevice(selectedDevice);
+                    if (selectedDevice.FileExists(remoteFilePath))
+                    {
+                        // The old waypoint file is removed only once the upload has worked, and
+                        // the upload takes its name.
+                        selectedDevice.DeleteFile(remoteFilePath);
+                    }
+                    selectedDevice.Rename(remoteFilePath + ".part", waypointName + ".gpx");
                 }
-
-                result = pushFile(selectedDevice, localFilePath, remoteFilePath);
             }
 
             disconnectDevice(selectedDevice);
