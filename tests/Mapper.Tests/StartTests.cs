@@ -60,7 +60,7 @@ namespace Mapper.Tests
                 home.Gpx(home.RoutesDir, "Walk", Route);
                 home.Gpx(home.TracksDir, "Ride", "<trk><name>Ride</name><extensions><mmtcolor>#FFFF0000</mmtcolor></extensions><trkseg>" +
                     "<trkpt lat=\"51.050\" lon=\"-1.350\"/><trkpt lat=\"51.045\" lon=\"-1.320\"/></trkseg></trk>");
-                home.Gpx(home.WaypointsDir, "Pair", "<wpt lat=\"51.075\" lon=\"-1.300\"><name>Shown</name></wpt>" +
+                home.Gpx(home.WaypointsDir, "Pair", "<wpt lat=\"51.075\" lon=\"-1.300\"><name>Shown</name><sym>exclamation</sym></wpt>" +
                     "<wpt lat=\"51.055\" lon=\"-1.300\"><name>Hidden</name><extensions><mmtvisible>false</mmtvisible></extensions></wpt>");
                 Form1 mapper = home.Start();
 

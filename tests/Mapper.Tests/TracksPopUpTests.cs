@@ -70,6 +70,7 @@ namespace Mapper.Tests
                 string alpha = home.Gpx(home.TracksDir, "TR_Alpha", Alpha);
                 Form1 mapper = home.Start();
                 MapperTrack track = mapper.trackFunctions.findTrackByName("TR_Ride");
+                mapper.markerFunctions.createLocationMarker(new PointLatLng(51.0, -1.2), "Here");
                 using (TracksPopUp popup = Open(mapper, 1))
                 using (new Answers())
                 {
@@ -261,6 +262,35 @@ namespace Mapper.Tests
                 Gpx.XmlSerializeGpx.Rte saved = mapper.gpxFunctions.ReadGpxFile(walk).rtes[0];
                 Assert.Equal(Color.Green.ToArgb(), saved.routeColor.ToArgb());
                 Assert.Equal(9, saved.routeWidth);
+            }
+        }
+
+        [Fact]
+        public void PointEditsKeepRouteAndTrackPointsInOrderBesideOtherMarkers()
+        {
+            using (TestHome home = new TestHome())
+            {
+                home.Gpx(home.RoutesDir, "Walk", "<rte><name>Walk</name><rtept lat=\"51.0\" lon=\"-1.3\"/><rtept lat=\"51.01\" lon=\"-1.3\"/><rtept lat=\"51.02\" lon=\"-1.3\"/></rte>");
+                home.Gpx(home.TracksDir, "TR_Ride", Ride);
+                Form1 mapper = home.Start();
+                mapper.markerFunctions.createLocationMarker(new PointLatLng(51.0, -1.2), "Here");
+                mapper.markerFunctions.addProfileMarker(new PointLatLng(51.0, -1.1));
+                MapperTrack track = mapper.trackFunctions.findTrackByName("TR_Ride");
+                TrackpointMarker[] trackpoints = track.Points.Select((p, i) => mapper.markerFunctions.addTrackpoint(track, p, "", i, true)).ToArray();
+                mapper._gMap.UpdateRouteLocalPosition(track);
+                mapper.markerFunctions.deleteTrackpoint(track, trackpoints[0]);
+                mapper.markerFunctions.deleteTrackpoint(track, trackpoints[1]);
+                Assert.Equal(new[] { new PointLatLng(51.02, -1.3) }, track.Points);
+
+                MapperRoute route = mapper.routeFunctions.findRoute("Walk");
+                mapper.routeFunctions.insertRoutePoint(route, new PointLatLng(51.005, -1.3), 1);
+                mapper.routeFunctions.deleteRoutePoint(route, mapper.routeFunctions.findRoutePoint(route, 2));
+                route.Name = "Hike";
+                mapper.routeFunctions.renameRoutePoints("Walk", "Hike");
+                mapper.markerFunctions.refreshMissingElevations();
+                Assert.Null(mapper.markerFunctions.findMouseOverRoutepoint());
+                Assert.Equal(route.Points, mapper.markerFunctions.markers.Markers.OfType<RoutepointMarker>().Where(m => m.Parent == "Hike").OrderBy(m => m.OrderInRoute).Select(m => m.Position));
+                Assert.Equal(new[] { 51.0, 51.005, 51.02 }, route.Points.Select(p => p.Lat));
             }
         }
     }

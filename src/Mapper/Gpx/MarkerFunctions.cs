@@ -10,6 +10,7 @@ using Mapper.OverlayObjects;
 using Mapper.Properties;
 using System.Drawing;
 using System.Collections.Generic;
+using System.Linq;
 using GeoUK;
 
 namespace Mapper.Gpx
@@ -109,7 +110,7 @@ namespace Mapper.Gpx
             {
                 // Every later point of the same route moves up by one to make room, so orders stay
                 // contiguous; for example, inserting at 2 turns 2,3,4 into 3,4,5.
-                foreach (RoutepointMarker rp in markers.Markers)
+                foreach (RoutepointMarker rp in markers.Markers.OfType<RoutepointMarker>())
                 {
                     if (rp.Parent==route.Name && rp.OrderInRoute >= orderInRoute)
                     {
@@ -133,7 +134,7 @@ namespace Mapper.Gpx
             // be shifted down by one.
             int originalIndex = marker.OrderInRoute;
             markers.Markers.Remove(marker);
-            foreach (RoutepointMarker markerItem in markers.Markers)
+            foreach (RoutepointMarker markerItem in markers.Markers.OfType<RoutepointMarker>())
             {
                 if (markerItem.Parent==route.Name && markerItem.OrderInRoute >= originalIndex)
                 {
@@ -144,7 +145,7 @@ namespace Mapper.Gpx
 
         public RoutepointMarker findMouseOverRoutepoint()
         {
-            foreach (RoutepointMarker routepoint in markers.Markers)
+            foreach (RoutepointMarker routepoint in markers.Markers.OfType<RoutepointMarker>())
             {
                 if (routepoint.IsMouseOver) //find mouseovered routepoint
                 {
@@ -230,11 +231,18 @@ namespace Mapper.Gpx
         public void deleteTrackpoint(GMapRoute track, TrackpointMarker marker)
         {
             // OrderInTrack is used as a direct index into Points and LocalPoints, so all three
-            // must stay aligned; later trackpoint orders are not renumbered here.
+            // must stay aligned; later trackpoints of this track move down by one.
             int index = marker.OrderInTrack;
             markers.Markers.Remove(marker);
             track.Points.RemoveAt(index);
             track.LocalPoints.RemoveAt(index);
+            foreach (TrackpointMarker markerItem in markers.Markers.OfType<TrackpointMarker>())
+            {
+                if (markerItem.Parent == track.Name && markerItem.OrderInTrack >= index)
+                {
+                    markerItem.OrderInTrack -= 1;
+                }
+            }
         }
 
         public void deleteAllMarkers()
@@ -419,7 +427,7 @@ namespace Mapper.Gpx
         public void hideRouteMarkers(GMapRoute route, bool isVisible)
         {
             //loop through all markers and hide/show those which belong to this route
-            foreach (RoutepointMarker markerItem in markers.Markers)
+            foreach (RoutepointMarker markerItem in markers.Markers.OfType<RoutepointMarker>())
             {
                 if (markerItem.Parent == route.Name)
                 {
@@ -451,7 +459,7 @@ namespace Mapper.Gpx
         {
             //elevation values may have not been available when some markers were created
             //check if they are available now and update markers
-            foreach(RoutepointMarker marker in markers.Markers)
+            foreach(RoutepointMarker marker in markers.Markers.OfType<RoutepointMarker>())
             {
                 //refreshes missing elevations
                 if (marker.Elevation == mapper.elevations.noData)

@@ -79,10 +79,9 @@ namespace Mapper.Gpx
 
                 PointLatLng point = new PointLatLng(gpsLocation.Latitude, gpsLocation.Longitude);
 
-                Bitmap bitmap = new Bitmap(filePath);
                 // The photo is scaled to fit 300x300 while keeping its proportions, so a 500x400
                 // photo becomes 300x240.
-                bitmap = ResizeBitmap(bitmap, 300, 300);                
+                Bitmap bitmap = ResizePhoto(filePath, 300, 300);
 
                 var arrowImage = new Bitmap(Mapper.Properties.Resources.arrow);
 
@@ -99,9 +98,11 @@ namespace Mapper.Gpx
                     g.DrawImage(bitmap, new Point(width, 0));
                     g.DrawImage(arrowImage, new Point(0, bitmap.Height));                    
                 }
-                // With a zero offset, the top-left of the merged image is drawn at the photo's map
-                // position.
-                Point offset = new Point(0, 0);
+                bitmap.Dispose();
+                arrowImage.Dispose();
+                // The offset raises the merged image by its height, so the arrow at its bottom
+                // points at the photo's map position.
+                Point offset = new Point(0, -mergedHeight);
                 PhotoMarker photoMarker = new PhotoMarker(point, null, mergedImage, offset);
                 if (info.Length>0)
                 {
@@ -187,8 +188,10 @@ namespace Mapper.Gpx
                 if (property.Value[0] != 1)
                 {
                     //otherwise rotation is incorrect: fix rotation THEN resize image
-                    //note that after rotation photo width and height switch their values
-                    bmp.RotateFlip(RotateFlipType.Rotate90FlipNone);
+                    //note that after a quarter turn photo width and height switch their values
+                    if (property.Value[0] == 3) bmp.RotateFlip(RotateFlipType.Rotate180FlipNone);
+                    else if (property.Value[0] == 8) bmp.RotateFlip(RotateFlipType.Rotate270FlipNone);
+                    else bmp.RotateFlip(RotateFlipType.Rotate90FlipNone);
                     //from now on just work with new, proper rotated image
                 }
             }
@@ -217,7 +220,7 @@ namespace Mapper.Gpx
         public Bitmap ResizePhoto(string filePath, int width, int height)
         {
             //loads photo from file path
-            Bitmap result = new Bitmap(filePath);
+            using (Bitmap result = new Bitmap(filePath))
             //proportionaly resizes and rotates if needed
             return ResizeBitmap(result, width, height);                        
         }

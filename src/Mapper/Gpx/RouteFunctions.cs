@@ -114,9 +114,9 @@ namespace Mapper.Gpx
 			{
 				// skip routes that are hidden in readonly folder(s)
 				bool readOnly = false;
-				// Any folder or file name on the path that starts with "_" makes the file
-				// read-only, and such files are skipped entirely rather than drawn.
-				string[] parts = routePath.Split(Path.DirectorySeparatorChar);
+				// Any folder or file name below the routes folder that starts with "_" makes the
+				// file read-only, and such files are skipped entirely rather than drawn.
+				string[] parts = routePath.Substring(routesDir.Length).Split(Path.DirectorySeparatorChar);
 				foreach (string part in parts)
 				{
 					if (part.StartsWith("_")) readOnly = true;
@@ -454,6 +454,7 @@ namespace Mapper.Gpx
 				string newFilePath = Path.GetDirectoryName(route.FilePath) + "\\" + routeName + ".gpx";
 				// hide the source file
 				route.IsVisible = false;
+				mapper.markerFunctions.hideRouteMarkers(route, false);
 
 				// The source is written out hidden before the copy is created so that its hidden
 				// state is saved to its file.
@@ -519,10 +520,9 @@ namespace Mapper.Gpx
 			GMapOverlay markersOverlay = mapper.markerFunctions.findMarkersOverlay();
 			for (int i = markersOverlay.Markers.Count - 1; i >= 0; i--)
 			{
-				// The cast assumes every marker on the overlay is a routepoint; any other marker
-				// type throws an InvalidCastException here.
-				RoutepointMarker routepointMarker = (RoutepointMarker)markersOverlay.Markers[i];
-				if (routepointMarker.Parent == oldName)
+				// The overlay holds other marker kinds too; those are passed over.
+				RoutepointMarker routepointMarker = markersOverlay.Markers[i] as RoutepointMarker;
+				if (routepointMarker != null && routepointMarker.Parent == oldName)
 				{
 					routepointMarker.Parent = newName;
 				}
@@ -536,8 +536,8 @@ namespace Mapper.Gpx
 			GMapOverlay markersOverlay = mapper.markerFunctions.findMarkersOverlay();
 			for (int i = markersOverlay.Markers.Count - 1; i >= 0; i--)
 			{
-				RoutepointMarker routepointMarker = (RoutepointMarker)markersOverlay.Markers[i];
-				if (routepointMarker.Parent == route.Name && routepointMarker.OrderInRoute == orderInRoute)
+				RoutepointMarker routepointMarker = markersOverlay.Markers[i] as RoutepointMarker;
+				if (routepointMarker != null && routepointMarker.Parent == route.Name && routepointMarker.OrderInRoute == orderInRoute)
 				{
 					return routepointMarker;
 				}
@@ -705,7 +705,7 @@ namespace Mapper.Gpx
 				double distance2 = GMapProviders.EmptyProvider.Projection.GetDistance(p1, p2);
 
 				// first check for a straight road (when less than the bearing
-				if (Math.Abs(degree1 - degree2) <= simplifyBearing)
+				if (Math.Min(Math.Abs(degree1 - degree2), 360 - Math.Abs(degree1 - degree2)) <= simplifyBearing)
 				{
 					// Remove deletes the first point equal to point2, which is not the middle one
 					// if an earlier point has the same coordinates.

@@ -450,10 +450,10 @@ namespace Mapper.Gpx
                         using (Brush brush = new SolidBrush(colour))
                         {
                             gfx.FillEllipse(yellowBrush, 20, 20, 60, 60);
-                            // The Graphics and brush are released at the end of their using
-                            // blocks, but this pen has no using block of its own.
-                            Pen newPen = new Pen(brush, 10);
-                            gfx.DrawEllipse(newPen, 15, 15, 70, 70);
+                            // The Graphics, brush and pen are released at the end of their
+                            // using blocks.
+                            using (Pen newPen = new Pen(brush, 10))
+                                gfx.DrawEllipse(newPen, 15, 15, 70, 70);
                         }
                     }
 
@@ -593,7 +593,7 @@ namespace Mapper.Gpx
             {
                 Boolean isBadFile = false;
                 //Check for directories we don't want to use, by detecting if the dir path starts with a '_' char
-                string[] fileElements = file.Split(new char[]{Path.DirectorySeparatorChar});
+                string[] fileElements = file.Substring(waypointsDir.Length).Split(new char[]{Path.DirectorySeparatorChar});
                 foreach(String element in fileElements)
                 {
                     if (element.StartsWith("_"))
@@ -807,9 +807,10 @@ namespace Mapper.Gpx
             string stateName = "";
             string url = "https://maps.googleapis.com/maps/api/geocode/json?latlng=" + latLng.Lat.ToString() + "," + latLng.Lng.ToString() + "&key=" + Google_Places_API;
 
-            WebClient webClient = new WebClient();
+            string json;
 
-            string json = webClient.DownloadString(url);
+            using (WebClient webClient = new WebClient())
+                json = webClient.DownloadString(url);
 
             GoogleGeoCodeResponse googleGeoCodeResponse = JsonConvert.DeserializeObject<GoogleGeoCodeResponse>(json);
 
@@ -832,10 +833,11 @@ namespace Mapper.Gpx
             // two values.
             string url = Settings.Default.GeocodeServer + "/reverse?lat=" + latLng.Lat.ToString(CultureInfo.InvariantCulture) + "&lon=" + latLng.Lng.ToString(CultureInfo.InvariantCulture) + "&api_key=" + Geocode_API;
 
-            WebClient webClient = new WebClient();
+            string json;
 
             // Network and HTTP failures are not caught here, so they reach the caller.
-            string json = webClient.DownloadString(url);
+            using (WebClient webClient = new WebClient())
+                json = webClient.DownloadString(url);
 
             GoogleGeoCodeResponse googleGeoCodeResponse = JsonConvert.DeserializeObject<GoogleGeoCodeResponse>(json);
 

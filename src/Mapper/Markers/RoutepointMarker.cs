@@ -46,6 +46,7 @@ namespace Mapper.Markers
                 : base(p)
         {
             this.gmap = gmap;
+            Name = name;
             this.Bitmap = Bitmap;
             this.BitmapLocked = BitmapLocked;
             this.BitmapSelected = BitmapSelected;

@@ -41,6 +41,7 @@ namespace Mapper.Markers
                 : base(p)
         {
             this.gmap = gmap;
+            Name = name;
             this.Bitmap = Bitmap;
             this.BitmapSelected = BitmapSelected;
         }

@@ -140,13 +140,13 @@ namespace Mapper.Markers
                             Size = new Size(Convert.ToInt32(bitmap.Width * zoomFactor), Convert.ToInt32(bitmap.Height * zoomFactor));
                             if (symbol_only)
                             {
-                                Offset = new Point(-Convert.ToInt32(bitmapSelected.Width * zoomFactor * 0.5),
-                                    -Convert.ToInt32(bitmapSelected.Height * zoomFactor * 0.5));
+                                Offset = new Point(-Convert.ToInt32(bitmap.Width * zoomFactor * 0.5),
+                                    -Convert.ToInt32(bitmap.Height * zoomFactor * 0.5));
                                 g.DrawImage(bitmap, LocalPosition.X, LocalPosition.Y, Size.Width, Size.Height);
                             }
                             else
                             {
-                                Offset = new Point(-Convert.ToInt32(bitmapSelected.Width * zoomFactor * 0.5), -Size.Height + 12);
+                                Offset = new Point(-Convert.ToInt32(bitmap.Width * zoomFactor * 0.5), -Size.Height + 12);
                                 g.DrawImage(bitmap, LocalPosition.X, LocalPosition.Y, Size.Width, Size.Height);
                             }
                         }
@@ -161,6 +161,7 @@ namespace Mapper.Markers
                             float x = Size.Width / 6;
                             g.DrawLine(p, LocalPosition.X - x - Offset.X, LocalPosition.Y - x - Offset.Y, LocalPosition.X + x - Offset.X, LocalPosition.Y + x - Offset.Y);
                             g.DrawLine(p, LocalPosition.X + x - Offset.X, LocalPosition.Y - x - Offset.Y, LocalPosition.X - x - Offset.X, LocalPosition.Y + x - Offset.Y);
+                            p.Dispose();
                         }
                     }
 
@@ -222,12 +223,14 @@ namespace Mapper.Markers
 
         public override void Dispose()
         {
-            // Only the inner marker is disposed here. The bitmaps passed in are not.
+            // The inner marker, font and brush are disposed here. The bitmaps passed in are not.
             if (_innerMarker != null)
             {
                 _innerMarker.Dispose();
                 _innerMarker = null;
             }
+            _font.Dispose();
+            brush.Dispose();
             base.Dispose();
         }
 

@@ -106,14 +106,17 @@ namespace Mapper.OverlayObjects
                 // pass, leave an outline around the coloured line.
                 if (IsSelected)
                 {
+                    Stroke.Dispose();
                     Stroke = new Pen(Color.Black, width+8);
                     base.OnRender(g);
+                    Stroke.Dispose();
                     Stroke = new Pen(Color.White, width+4);
                     base.OnRender(g);
                 }
 
                 // Assign this pen last, because route point markers size themselves from
                 // Stroke.Width.
+                Stroke.Dispose();
                 Stroke = new Pen(tmpcolour, width);
                 base.OnRender(g);
             }

@@ -88,6 +88,7 @@ namespace Mapper.OverlayObjects
                 width *= 2;
 
                 // Trackpoint markers read this pen's width to size themselves.
+                Stroke.Dispose();
                 Stroke = new Pen(tmpcolour, width);
                 base.OnRender(g);
             }
