@@ -37,9 +37,9 @@ namespace Mapper
 
         private void okButton_Click(object sender, EventArgs e)
         {
-            // SelectedItem is null when nothing is selected, so ToString would then throw.
-            Mapper.Properties.Settings.Default.OrsRouteType = routeTypeListBox.SelectedItem.ToString();
-            Mapper.Properties.Settings.Default.OrsPreference = preferencesListBox.SelectedItem.ToString();
+            // A list with nothing selected keeps its saved value.
+            Mapper.Properties.Settings.Default.OrsRouteType = routeTypeListBox.SelectedItem?.ToString() ?? Mapper.Properties.Settings.Default.OrsRouteType;
+            Mapper.Properties.Settings.Default.OrsPreference = preferencesListBox.SelectedItem?.ToString() ?? Mapper.Properties.Settings.Default.OrsPreference;
 
             Mapper.Properties.Settings.Default.Save();
             // Setting DialogResult closes the modal dialog; no Close call is needed.

@@ -119,6 +119,18 @@ namespace Mapper
             PageSetupDialog1 = new PageSetupDialog();
             PageSetupDialog1.PageSettings = new PageSettings();
             PageSetupDialog1.PrinterSettings = new PrinterSettings();
+            // The dialog opens on the chosen printer, paper and orientation, not the default's.
+            PageSetupDialog1.PrinterSettings.PrinterName = currentPrinterName;
+            PageSetupDialog1.PageSettings.PrinterSettings = PageSetupDialog1.PrinterSettings;
+            PageSetupDialog1.PageSettings.Landscape = landscape.Checked;
+            // A printer that is not there has no paper sizes; the dialog then says so itself.
+            if (PageSetupDialog1.PrinterSettings.IsValid)
+            {
+                foreach (PaperSize paperSize in PageSetupDialog1.PrinterSettings.PaperSizes)
+                {
+                    if (paperSize.PaperName.Equals(a3.Checked ? "A3" : "A4")) PageSetupDialog1.PageSettings.PaperSize = paperSize;
+                }
+            }
             
             PageSetupDialog1.ShowNetwork = false;
             
@@ -220,9 +232,13 @@ namespace Mapper
                 Mapper.Properties.Settings.Default.CurrentPaperSize = "A4";
             }
             Mapper.Properties.Settings.Default.CurrentPaperLandscape = landscape.Checked;
-            // int.Parse throws FormatException if the box holds no whole number, and then nothing
-            // after this line is saved.
-            Mapper.Properties.Settings.Default.CurrentPrinterScale = int.Parse(printerScale.Text);
+            // Nothing is saved while the box holds no whole number, and the screen stays open.
+            if (!int.TryParse(printerScale.Text, out int scale))
+            {
+                MessageBox.Show("The scale must be a whole number, eg 20000 for 1:20,000", "Printer", MessageBoxButtons.OK);
+                return;
+            }
+            Mapper.Properties.Settings.Default.CurrentPrinterScale = scale;
             if(plain.Checked)
             {
                 // Plain paper is stored as 21 and photographic as 16, the same number showSettings
@@ -279,21 +295,21 @@ namespace Mapper
 
         /// <summary>
         /// A CheckedChanged event also fires when a button is unchecked, so each handler writes its
-        /// value whether the button turns on or off.
+        /// value only when the button turns on.
         /// </summary>
         private void scale12k_CheckedChanged(object sender, EventArgs e)
         {
-            printerScale.Text = "12500";
+            if (scale12k.Checked) printerScale.Text = "12500";
         }
 
         private void scale25k_CheckedChanged(object sender, EventArgs e)
         {
-            printerScale.Text = "25000";
+            if (scale25k.Checked) printerScale.Text = "25000";
         }
 
         private void scale50k_CheckedChanged(object sender, EventArgs e)
         {
-            printerScale.Text = "50000";
+            if (scale50k.Checked) printerScale.Text = "50000";
         }
     }
 }

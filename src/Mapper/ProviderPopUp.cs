@@ -663,9 +663,9 @@ namespace Mapper
             string cacheName = tileCache.CacheLocation + @"TileDBv5\en\Data.gmdb";
 
             FileInfo fileInfo = new System.IO.FileInfo(cacheName);
-            // FileInfo.Length throws if the cache file does not exist, and this runs from the
-            // constructor, before the popup is shown.
-            long fileSize = fileInfo.Length;
+            // No cache file yet (no tile stored) counts as empty: FileInfo.Length would throw, and
+            // this runs from the constructor, before the popup is shown.
+            long fileSize = fileInfo.Exists ? fileInfo.Length : 0;
 
             string size = "Map Cache is " + cacheName + " " + GetFileSize(fileSize);
 

@@ -29,12 +29,13 @@ namespace Mapper
             // OK, or through Goto.
             ControlBox = false;
             gmap = mapper._gMap;
-            this.passedName = passedName;
 
             tracksDir.Text = Properties.Settings.Default.TracksDir;
             // When the stored setting is true, setting Checked raises readSubdirs_CheckedChanged
-            // here, which saves settings and reloads every track before the constructor finishes.
+            // here, which saves settings and reloads every track before the constructor finishes;
+            // the passed name is kept for the list below.
             readSubdirs.Checked = Properties.Settings.Default.ReadTracksSubdirs;
+            this.passedName = passedName;
             populateList(0);
 
             // Push and pull stay disabled unless the USB track settings pass the check.

@@ -48,20 +48,28 @@ namespace Mapper
                 mapper._gMap.Invalidate();
                 return;
             }
-            // The old file is deleted before the new one is written, so if the write fails neither
-            // file remains.
+            // The old file is deleted only after the new one is written, so if the write fails
+            // the old file remains.
             string deleteFilePath = selectedWaypoint.FilePath;
             // The new file is placed in the same folder as the old one, as "<name>.gpx".
             string fileName = Path.GetDirectoryName(selectedWaypoint.FilePath) + @"\" + waypointNameTextBox.Text + ".gpx";
-            if (File.Exists(deleteFilePath))
+            // Another waypoint's file of that name is never written over; the waypoint's own file
+            // is written again in place.
+            bool ownFile = Path.GetFileNameWithoutExtension(deleteFilePath).ToLower().Equals(waypointNameTextBox.Text.ToLower());
+            if (!ownFile && File.Exists(fileName))
             {
-                File.Delete(deleteFilePath);
+                MessageBox.Show("The waypoint '" + waypointNameTextBox.Text + "' already exists", "Rename Waypoint", MessageBoxButtons.OK);
+                return;
             }
             waypoint.Name = waypointNameTextBox.Text;
             waypoint.FilePath = fileName;
             // The marker's name and path are updated first, then the file is written and the map
             // redrawn so the new label shows.
             mapper.gpxFunctions.writeGpxFile(fileName);
+            if (!ownFile && File.Exists(deleteFilePath))
+            {
+                File.Delete(deleteFilePath);
+            }
             mapper._gMap.Invalidate();
         }
 

@@ -38,9 +38,10 @@ namespace Mapper
             // ShowDialog, and the caller then disposes it.
             ControlBox = false; // Hide close icon because we need to dispose the form not just close it
             gmap = mapper._gMap;
-            this.passedName = passedName;
             waypointsDir.Text = Settings.Default.WaypointsDir;
             readSubdirs.Checked = Settings.Default.ReadWaypointsSubdirs;
+            // Set after the box, whose change reloads the list, so the list below selects it.
+            this.passedName = passedName;
             populateList(0);
             // Push and pull are only enabled when the USB device settings check passes.
             if (UsbUtilities.remoteWaypointSettingsOK())
@@ -325,10 +326,9 @@ namespace Mapper
         private void LockAllButton_Click(object sender, EventArgs e)
         {
             Cursor.Current = Cursors.WaitCursor;
-            // The bulk actions act on the search results when a search is active. When the search
-            // matches nothing, the filtered list is empty and the action applies to every
-            // waypoint.
-            if (filteredWaypointMarkers == null || filteredWaypointMarkers.Count == 0)
+            // The bulk actions act on the search results when a search is active, so on none when
+            // it matches nothing.
+            if (searchText.Text.Length == 0)
             {
                 mapper.waypointFunctions.lockListedWaypoints(allWaypointMarkers, true);
             }
@@ -344,7 +344,7 @@ namespace Mapper
         private void UnlockAllButton_Click(object sender, EventArgs e)
         {
             Cursor.Current = Cursors.WaitCursor;
-            if (filteredWaypointMarkers == null || filteredWaypointMarkers.Count == 0)
+            if (searchText.Text.Length == 0)
             {
                 mapper.waypointFunctions.lockListedWaypoints(allWaypointMarkers, false);
             }
@@ -360,7 +360,7 @@ namespace Mapper
         private void HideAllButton_Click(object sender, EventArgs e)
         {
             Cursor.Current = Cursors.WaitCursor;
-            if (filteredWaypointMarkers == null || filteredWaypointMarkers.Count == 0)
+            if (searchText.Text.Length == 0)
             {
                 mapper.waypointFunctions.hideListedWaypoints(allWaypointMarkers, false);
             }
@@ -376,7 +376,7 @@ namespace Mapper
         private void ShowAllButton_Click(object sender, EventArgs e)
         {
             Cursor.Current = Cursors.WaitCursor;
-            if (filteredWaypointMarkers == null || filteredWaypointMarkers.Count == 0)
+            if (searchText.Text.Length == 0)
             {
                 mapper.waypointFunctions.hideListedWaypoints(allWaypointMarkers, true);
             }
@@ -449,9 +449,9 @@ namespace Mapper
                 gpx.filePath = FilePath + "\\" + gpx.name + ".gpx";
                 gpx.wpts = new List<Mapper.Gpx.XmlSerializeGpx.Wpt>();
 
-                // An empty or null filter means no search is active, so the whole list is
-                // packaged. A search that matches nothing also falls back to the whole list.
-                if (filteredWaypointMarkers == null || filteredWaypointMarkers.Count == 0)
+                // With no search active the whole list is packaged; a search that matches nothing
+                // packages nothing.
+                if (searchText.Text.Length == 0)
                 {
                     foreach (WaypointMarker waypointMarker in allWaypointMarkers)
                     {
@@ -545,9 +545,8 @@ namespace Mapper
                 waypointsListBox.DisplayMember = "Name";
                 waypointsListBox.DataSource = allWaypointMarkers;
                 waypointsListBox.SelectedIndex = -1;
-                // With no search, an index of 0 leaves nothing selected rather than selecting the
-                // first row.
-                if (selectedIndex != 0)
+                // With no search, as with one, the row of that index is selected (none for -1).
+                if (selectedIndex >= 0)
                 {
                     if (selectedIndex >= waypointsListBox.Items.Count)
                     {
@@ -555,8 +554,7 @@ namespace Mapper
                     }
                     waypointsListBox.SelectedIndex = selectedIndex;
                 }
-                // The filtered list is cleared but kept, so the bulk actions' empty check treats
-                // the state as "no search".
+                // The filtered list is cleared but kept.
                 if (filteredWaypointMarkers != null) filteredWaypointMarkers.Clear();
                 Text = "Waypoints (" + allWaypointMarkers.Count + ")";
             }

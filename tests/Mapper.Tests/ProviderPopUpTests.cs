@@ -240,6 +240,12 @@ namespace Mapper.Tests
                     Assert.NotEqual(half, shown.Text);
                     Assert.Equal(new[] { "Are You sure?", "Done. Cache is clear.", "Are You sure?", "Done. Cache is clear.", "Are You sure?", "Done. Cache is clear." }, answers.Messages);
                 }
+                // No cache file yet: an empty cache.
+                File.Delete(cache);
+                using (ProviderPopUp popup = new ProviderPopUp(mapper._gMap))
+                {
+                    Assert.EndsWith(" 0 Bytes", Find<Label>(popup, "cacheFile").Text);
+                }
             }
         }
 

@@ -56,13 +56,22 @@ namespace Mapper.Tests
                     Assert.True(Find<RadioButton>(popup, "a4").Checked);
                     Assert.True(Find<RadioButton>(popup, "scale50k").Checked);
 
+                    // A scale typed before choosing Other stays; one that is no number is not saved.
+                    Find<TextBox>(popup, "printerScale").Text = "x";
+                    using (Answers answers = new Answers())
+                    {
+                        Click(popup, "SaveButton_Click");
+                        Assert.Single(answers.Messages);
+                    }
+                    Find<TextBox>(popup, "printerScale").Text = "40000";
+                    Find<RadioButton>(popup, "scaleOther").Checked = true;
                     Click(popup, "SaveButton_Click");
                 }
                 Settings.Default.Reload();
                 Assert.Equal("Other printer", Settings.Default.CurrentPrinterName);
                 Assert.Equal("A4", Settings.Default.CurrentPaperSize);
                 Assert.True(Settings.Default.CurrentPaperLandscape);
-                Assert.Equal(50000, Settings.Default.CurrentPrinterScale);
+                Assert.Equal(40000, Settings.Default.CurrentPrinterScale);
                 Assert.Equal(16, Settings.Default.CurrentPaperType);
                 Assert.True(Settings.Default.AllowPrintPreview);
             }
@@ -113,6 +122,14 @@ namespace Mapper.Tests
                 Settings.Default.Reload();
                 Assert.Equal("driving-car", Settings.Default.OrsRouteType);
                 Assert.Equal("fastest", Settings.Default.OrsPreference);
+
+                // A saved value that is no item of its list is kept by OK.
+                Settings.Default.OrsRouteType = "foot-hiking";
+                using (var popup = new OpenRouteServicePopUp(mapper))
+                {
+                    Click(popup, "okButton_Click");
+                }
+                Assert.Equal("foot-hiking", Settings.Default.OrsRouteType);
             }
         }
     }

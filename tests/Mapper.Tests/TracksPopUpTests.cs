@@ -182,6 +182,11 @@ namespace Mapper.Tests
                     Assert.Equal(new[] { "TR_Ride", "TR_Sub" }, Listed(popup));
                     Assert.Equal("Tracks (2)", popup.Text);
                 }
+                // With subfolders read, opening on a track's name selects it.
+                using (TracksPopUp popup = new TracksPopUp(home.Mapper, "TR_Sub"))
+                {
+                    Assert.Equal("TR_Sub", Find<ListBox>(popup, "tracksListBox").Text);
+                }
             }
         }
 

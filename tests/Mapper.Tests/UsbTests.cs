@@ -52,6 +52,9 @@ namespace Mapper.Tests
 
                 Assert.Equal(new[] { "..", "routes", "tracks", "waypoints" }, listed);
                 Assert.Equal(@"\Internal storage\GPX\tracks", Find<Label>(usb, "tracksDirectory").Text);
+                // The guesses are saved only by OK.
+                Settings.Default.Reload();
+                Assert.Equal(new[] { "", "" }, new[] { Settings.Default.UsbTracksDir, Settings.Default.UsbWaypointsDir });
                 Find<Button>(usb, "buttonOK").PerformClick();
                 Assert.Equal("Pixel", Settings.Default.UsbWaypointsDevice);
                 Assert.Equal(@"\Internal storage\GPX\routes", Settings.Default.UsbRoutesDir);
@@ -65,6 +68,15 @@ namespace Mapper.Tests
                     Assert.Equal(@"\Internal storage\GPX\routes", Find<Label>(again, "routesDirectory").Text);
                     Assert.Equal(@"\Internal storage\GPX\waypoints", Find<Label>(again, "waypointsDirectory").Text);
                     Assert.Equal("Routes", Find<Label>(again, "routesLabel").Text);
+                }
+                // Another device chosen after a folder hands back no folder of the first.
+                Directory.CreateDirectory(Path.Combine(home.Dir, "devices", "Tablet", "Card"));
+                using (UsbFilePicker picker = new UsbFilePicker("Pixel", @"\Internal storage\GPX\routes"))
+                {
+                    picker.Show();
+                    Find<ListBox>(picker, "devicesListBox").SelectedIndex = 1;
+                    Find<Button>(picker, "buttonOK").PerformClick();
+                    Assert.Equal("", picker.selectedDirectoryName);
                 }
             }
         }

@@ -161,6 +161,18 @@ namespace Mapper.Tests
                     Click(namePopUp, "okButton");
                 }
                 Assert.Equal(new[] { "Delta.gpx", "Pair.gpx" }, Directory.GetFiles(home.WaypointsDir).Select(Path.GetFileName).OrderBy(n => n));
+                // Another waypoint's file is not written over, and a failed write keeps the old file.
+                Directory.CreateDirectory(Path.Combine(home.WaypointsDir, "Foxtrot.gpx"));
+                using (Answers answers = new Answers())
+                {
+                    WaypointNamePopUp namePopUp = Shown(home, new WaypointNamePopUp(home.Mapper, Marker(home, "Delta")));
+                    Find<TextBox>(namePopUp, "waypointNameTextBox").Text = "Pair";
+                    Click(namePopUp, "okButton");
+                    Assert.Equal(new[] { "The waypoint 'Pair' already exists" }, answers.Messages);
+                    Find<TextBox>(namePopUp, "waypointNameTextBox").Text = "Foxtrot";
+                    Assert.ThrowsAny<Exception>(() => Click(namePopUp, "okButton"));
+                }
+                Assert.Equal("Delta", Saved(home, "Delta", "Delta").name);
                 // A waypoint of a package is renamed inside it; the package keeps the others.
                 Assert.Equal(new[] { "Charlie", "Echo" }, home.Mapper.gpxFunctions.ReadGpxFile(Path.Combine(home.WaypointsDir, "Pair.gpx")).wpts.Select(w => w.name));
 
@@ -233,6 +245,8 @@ namespace Mapper.Tests
                 Assert.Equal(new[] { "Alpha", "Bravo", "Charlie", "Golf" }, Listed(popup));
                 Find<CheckBox>(popup, "readSubdirs").Checked = true;
                 Assert.Equal(new[] { "Alpha", "Alpha", "Bravo", "Bravo", "Charlie", "Golf" }, Listed(popup));
+                // With subfolders read, opening on a waypoint's name selects it.
+                Assert.Equal("Golf", Selected(Shown(home, new WaypointsPopUp(home.Mapper, "Golf"))));
 
                 string other = Directory.CreateDirectory(Path.Combine(home.Dir, "Other")).FullName;
                 home.Gpx(other, "India", "<wpt lat=\"51\" lon=\"-1\"><name>India</name></wpt>");

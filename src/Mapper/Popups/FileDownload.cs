@@ -70,6 +70,12 @@ namespace Mapper.Popups
             if (e.Cancelled == true)
             {    
             }
+            else if (e.Error != null)
+            {
+                // A failed download keeps the archive there was and drops the part received.
+                File.Delete(zipFileTemp);
+                MessageBox.Show("Download failed: " + e.Error.Message);
+            }
             else
             {
                 if (File.Exists(zipFileTemp))
@@ -80,7 +86,7 @@ namespace Mapper.Popups
                 }
                 MessageBox.Show("Download completed!");
             }
-            this.DialogResult = DialogResult.OK;
+            this.DialogResult = e.Cancelled || e.Error == null ? DialogResult.OK : DialogResult.Abort;
             this.Close();
         }
 

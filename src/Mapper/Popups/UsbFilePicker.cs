@@ -68,9 +68,12 @@ namespace Mapper.Popups
     private void devicesListBox_SelectedIndexChanged(object sender, EventArgs e)
     {
 
-      // The previously selected device is disconnected before the new selection replaces it.
+      // The previously selected device is disconnected before the new selection replaces it,
+      // and its drive and folder go with it.
       UsbUtilities.disconnectDevice(selectedDevice);
       selectedDevice = (MediaDevice)devicesListBox.SelectedItem;
+      selectedDrive = null;
+      selectedDirectory = null;
 
       if (selectedDevice == null)
       {

@@ -141,10 +141,11 @@ namespace Mapper.Popups
             tracksDevice.Text = routesDevice.Text;
             tracksDirectory.Text = td;
           }
-          // The in-memory settings are cleared again. Only the labels keep the result, for
+          // The settings are cleared and saved again. Only the labels keep the result, for
           // buttonOK_Click to save.
           Properties.Settings.Default.UsbTracksDevice = ""; //set them back to nothing
           Properties.Settings.Default.UsbTracksDir = "";
+          Properties.Settings.Default.Save();
 
           // Waypoints are only guessed inside this branch, that is, only when tracks were also
           // unset.
@@ -161,6 +162,7 @@ namespace Mapper.Popups
             }
             Properties.Settings.Default.UsbWaypointsDevice = ""; //set them back to nothing
             Properties.Settings.Default.UsbWaypointsDir = "";
+            Properties.Settings.Default.Save();
           }
         }
       }
