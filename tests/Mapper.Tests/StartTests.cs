@@ -2,6 +2,7 @@ using System;
 using System.Data.SQLite;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -168,9 +169,25 @@ namespace Mapper.Tests
             using (TestHome home = new TestHome())
             {
                 string path = home.Gpx(home.RoutesDir, "Walk", Route.Replace("</extensions>", "<mmtwidth>7</mmtwidth><mmtlocked>true</mmtlocked><mmtvisible>false</mmtvisible></extensions>"));
+                // A track of two segments beside hidden waypoints, one with extra info.
+                string ride = home.Gpx(home.TracksDir, "Ride", "<wpt lat=\"51.055\" lon=\"-1.3\"><name>Cafe</name><extensions><mmtshowlabel>true</mmtshowlabel>" +
+                    "<mmtvisible>false</mmtvisible><mmtextrainfo>Fish &amp; Chips</mmtextrainfo></extensions></wpt><wpt lat=\"51.058\" lon=\"-1.31\"><name>Pub</name>" +
+                    "<extensions><mmtshowlabel>true</mmtshowlabel><mmtvisible>false</mmtvisible></extensions></wpt><trk><name>Ride</name><trkseg><trkpt lat=\"51.05\" lon=\"-1.35\">" +
+                    "<ele>12.5</ele><time>2023-05-01T10:00:00Z</time></trkpt></trkseg><trkseg><trkpt lat=\"51.04\" lon=\"-1.3\"><ele>14.5</ele></trkpt></trkseg></trk>");
                 Form1 mapper = home.Start();
                 File.Delete(path);
-                mapper.gpxFunctions.writeGpxFile(path);
+                // Saved where the decimal separator is a comma.
+                CultureInfo culture = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    mapper.gpxFunctions.writeGpxFile(path);
+                    mapper.gpxFunctions.writeGpxFile(ride);
+                }
+                finally
+                {
+                    CultureInfo.CurrentCulture = culture;
+                }
 
                 var rte = mapper.gpxFunctions.ReadGpxFile(path).rtes.Single();
                 Assert.Equal("Walk", rte.name);
@@ -180,6 +197,14 @@ namespace Mapper.Tests
                 Assert.Equal(7, rte.routeWidth);
                 Assert.True(rte.isLocked);
                 Assert.False(rte.isVisible);
+
+                var gpx = mapper.gpxFunctions.ReadGpxFile(ride);
+                Assert.Equal(new[] { 51.05, 51.04 }, gpx.trks.Single().trkseg.trkpts.Select(p => p.lat));
+                Assert.Equal(new[] { 12.5, 14.5 }, gpx.trks.Single().trkseg.trkpts.Select(p => p.ele));
+                Assert.Equal("2023-05-01T10:00:00Z", gpx.trks.Single().trkseg.trkpts[0].dateTimeString);
+                Assert.Equal(new[] { "Cafe:Fish & Chips", "Pub:" }, gpx.wpts.Select(w => w.name + ":" + w.extraInfo));
+                Assert.All(gpx.wpts, w => Assert.False(w.isVisible));
+                Assert.All(gpx.wpts, w => Assert.True(w.showLabel));
             }
         }
 

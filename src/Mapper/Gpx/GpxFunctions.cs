@@ -6,6 +6,7 @@ namespace Mapper.Gpx
     using System;
     using System.Collections.Generic;
     using System.Drawing;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
     using System.Net;
@@ -483,9 +484,9 @@ namespace Mapper.Gpx
             // spaces, so the file is written to the changed path. gpx.filePath itself keeps the
             // original text.
             if (Path.DirectorySeparatorChar != '/') filePath = filePath.Replace("/", " ");
-            // StreamWriter overwrites any existing file, using UTF-8 to match the header. Names
-            // and descriptions are wrapped in CDATA so markup characters survive; extension values
-            // are written raw.
+            // StreamWriter overwrites any existing file, using UTF-8 to match the header. Names,
+            // descriptions and extra info are wrapped in CDATA so markup characters survive; the
+            // other extension values are written raw.
             var file = new StreamWriter(filePath);
 
             file.WriteLine("<?xml version='1.0' encoding='UTF-8'?><gpx version='1.1' creator='MMTracker' xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xmlns='http://www.topografix.com/GPX/1/1' xsi:schemaLocation='http://www.topografix.com/GPX/1/1 http://www.topografix.com/GPX/1/1/gpx.xsd'>");
@@ -499,11 +500,21 @@ namespace Mapper.Gpx
             {
                 file.WriteLine("<name><![CDATA[" + gpx.trks[0].name + "]]></name>");
                 writeTrackExtensions(file, gpx.trks[0]);
+                // Waypoints are then written against the defaults that a reader takes from this
+                // metadata, so each one that differs keeps its own extension.
+                gpx.isLocked = gpx.trks[0].isLocked;
+                gpx.isVisible = gpx.trks[0].isVisible;
+                gpx.showLabel = false;
+                gpx.symbol = "";
             }
             else if (gpx.rtes != null && gpx.rtes.Count == 1) // or single rte if any
             {
                 file.WriteLine("<name><![CDATA[" + gpx.rtes[0].name + "]]></name>");
                 writeRouteExtensions(file, gpx.rtes[0]);
+                gpx.isLocked = gpx.rtes[0].isLocked;
+                gpx.isVisible = gpx.rtes[0].isVisible;
+                gpx.showLabel = false;
+                gpx.symbol = "";
             }
             else if (gpx.wpts != null && gpx.wpts.Count > 0) // or wpt properties if any
             {
@@ -537,7 +548,7 @@ namespace Mapper.Gpx
                     }
                     if (gpx.extraInfo != null && gpx.extraInfo.Length > 0)
                     {
-                        file.WriteLine("<mmtextrainfo>" + gpx.extraInfo + "</mmtextrainfo>");
+                        file.WriteLine("<mmtextrainfo><![CDATA[" + gpx.extraInfo + "]]></mmtextrainfo>");
                     }
                     file.WriteLine("</extensions>");
                 }
@@ -552,13 +563,12 @@ namespace Mapper.Gpx
                     // A file holding one waypoint writes the file name as the waypoint name. On
                     // reading, a waypoint without a name also takes the file's name.
                     if (gpx.wpts.Count == 1) wpt.name = gpx.name; // single points are not data labelled 
-                    // Coordinates use 5 decimal places, about 1 m of precision. "{0:0.00000}"
-                    // follows the current culture, so a comma decimal separator would produce
-                    // invalid lat/lon values. Routes and tracks use ToString("F5"), which behaves
-                    // the same way.
-                    file.WriteLine("<wpt lat=\"" + String.Format("{0:0.00000}", wpt.lat) + "\" lon=\"" + String.Format("{0:0.00000}", wpt.lon) + "\">");
+                    // Coordinates use 5 decimal places, about 1 m of precision, with a point as the
+                    // decimal separator whatever the current culture. Routes and tracks use
+                    // ToString("F5") the same way.
+                    file.WriteLine("<wpt lat=\"" + String.Format(CultureInfo.InvariantCulture, "{0:0.00000}", wpt.lat) + "\" lon=\"" + String.Format(CultureInfo.InvariantCulture, "{0:0.00000}", wpt.lon) + "\">");
                     file.WriteLine("<name><![CDATA[" + wpt.name + "]]></name>");
-                    if (wpt.sym != null && wpt.sym.Length > 0 && !wpt.sym.ToLower().Equals("circle") && !wpt.sym.Equals(gpx.symbol))
+                    if (wpt.sym != null && wpt.sym.Length > 0 && (!wpt.sym.ToLower().Equals("circle") || !String.IsNullOrEmpty(gpx.symbol)) && !wpt.sym.Equals(gpx.symbol))
                     {
                         file.WriteLine("<sym><![CDATA[" + wpt.sym + "]]></sym>");
                     }
@@ -606,7 +616,7 @@ namespace Mapper.Gpx
                         }
                         if (wpt.extraInfo != null && wpt.extraInfo.Length > 0 && !gpx.extraInfo.Equals(wpt.extraInfo))
                         {
-                            file.WriteLine("<mmtextrainfo>" + wpt.extraInfo + "</mmtextrainfo>");
+                            file.WriteLine("<mmtextrainfo><![CDATA[" + wpt.extraInfo + "]]></mmtextrainfo>");
                         }
                         file.WriteLine("</extensions>");
                     }
@@ -627,8 +637,8 @@ namespace Mapper.Gpx
                     if (gpx.rtes.Count  > 1) writeRouteExtensions(file, rte); // multiple routes, store each extension
                     foreach (Rtept rtept in rte.rtepts)
                     {
-                        string trkpt = "<rtept lat=\"" + rtept.lat.ToString("F5") + "\" lon=\"" + rtept.lon.ToString("F5") + "\">";
-                        if (rtept.ele != 0.0) trkpt += "<ele>" + rtept.ele.ToString() + "</ele>";
+                        string trkpt = "<rtept lat=\"" + rtept.lat.ToString("F5", CultureInfo.InvariantCulture) + "\" lon=\"" + rtept.lon.ToString("F5", CultureInfo.InvariantCulture) + "\">";
+                        if (rtept.ele != 0.0) trkpt += "<ele>" + rtept.ele.ToString(CultureInfo.InvariantCulture) + "</ele>";
                         if (rtept.dateTimeString != null && rtept.dateTimeString.Length > 0) trkpt += "<time>" + rtept.dateTimeString + "</time>";
                         trkpt += "</rtept>";
                         file.WriteLine(trkpt);
@@ -651,8 +661,8 @@ namespace Mapper.Gpx
                     file.WriteLine("<trkseg>");
                     foreach (Trkpt trkpt in trk.trkseg.trkpts)
                     {
-                        string line = "<trkpt lat=\"" + trkpt.lat.ToString("F5") + "\" lon=\"" + trkpt.lon.ToString("F5") + "\">";
-                        if (trkpt.ele != 0.0) line += "<ele>" + trkpt.ele.ToString() + "</ele>";
+                        string line = "<trkpt lat=\"" + trkpt.lat.ToString("F5", CultureInfo.InvariantCulture) + "\" lon=\"" + trkpt.lon.ToString("F5", CultureInfo.InvariantCulture) + "\">";
+                        if (trkpt.ele != 0.0) line += "<ele>" + trkpt.ele.ToString(CultureInfo.InvariantCulture) + "</ele>";
                         if (trkpt.dateTimeString != null && trkpt.dateTimeString.Length > 0) line += "<time>" + trkpt.dateTimeString + "</time>";
                         line += "</trkpt>";
                         file.WriteLine(line);

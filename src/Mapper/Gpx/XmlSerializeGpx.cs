@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Windows.Forms;
@@ -109,12 +110,12 @@ namespace Mapper.Gpx
             {
                 get
                 {
-                    // Missing or empty time gives null rather than a default DateTime, so an
-                    // absent time can be told apart from midnight.
+                    // Missing or empty time gives null, so no empty time element is written;
+                    // otherwise the text as read.
                     if (string.IsNullOrEmpty(dateTimeString))
                         return null;
                     else
-                        return Convert.ToDateTime(dateTimeString);
+                        return dateTimeString;
                 }
                 set {
                     // The cast means assigning anything but a string (a DateTime, for example)
@@ -134,9 +135,24 @@ namespace Mapper.Gpx
         public class Trk
         {
             /// <summary>
-            /// A single trkseg is held, so for a trk with several segments only one is kept.
+            /// Every trkseg of the trk, in file order. trkseg joins their points into one segment.
             /// </summary>
-            public Trkseg trkseg { get; set; }
+            [XmlElement("trkseg")]
+            public List<Trkseg> trksegs { get; set; } = new List<Trkseg>();
+
+            /// <summary>
+            /// The one segment that is drawn and saved: the points of all the trk's segments.
+            /// </summary>
+            [XmlIgnore]
+            public Trkseg trkseg
+            {
+                get
+                {
+                    if (trksegs.Count > 1) trksegs = new List<Trkseg> { new Trkseg { trkpts = trksegs.SelectMany(s => s.trkpts).ToList() } };
+                    return trksegs.Count > 0 ? trksegs[0] : null;
+                }
+                set { trksegs = new List<Trkseg> { value }; }
+            }
 
             [XmlElement("name")]
             public string name { get; set; }
@@ -164,7 +180,7 @@ namespace Mapper.Gpx
         }
 
         /// <summary>
-        /// Same time handling as Rtept: text is stored, and it is parsed only when read.
+        /// Same time handling as Rtept: text is stored, and given back as read.
         /// </summary>
         [XmlRoot(ElementName = "trkpt", Namespace = "http://www.topografix.com/GPX/1/1")]
         public class Trkpt
@@ -182,7 +198,7 @@ namespace Mapper.Gpx
                     if (string.IsNullOrEmpty(dateTimeString))
                         return null;
                     else
-                        return Convert.ToDateTime(dateTimeString);
+                        return dateTimeString;
                 }
                 set
                 {

@@ -67,14 +67,13 @@ namespace Mapper.Gpx
 
             /// <summary>
             /// Declared as string for the serializer. The raw "time" text goes into dateTimeString,
-            /// and conversion happens on each read of Date.
+            /// and each read of Date gives it back.
             /// </summary>
             [XmlElement("time", typeof(string))]
             public object Date
             {
-                // Null or empty text gives null. Otherwise Convert.ToDateTime parses with the
-                // current culture and throws FormatException on text it cannot read.
-                get => string.IsNullOrEmpty(dateTimeString) ? (DateTime?)null : Convert.ToDateTime(dateTimeString);
+                // Null or empty text gives null, so no empty time element is written.
+                get => string.IsNullOrEmpty(dateTimeString) ? null : dateTimeString;
                 set => dateTimeString = (string)value;
             }
 
