@@ -77,9 +77,9 @@ namespace Mapper.Gpx {
             foreach (FileInfo file in files1) {
                 // Process any directories starting with an underscore (_) as hidden
                 bool isOk = true;
-                // Every segment of the full path is checked, so an underscore anywhere counts,
-                // including drive-level folders and the file name itself, e.g. "_old.gpx".
-                string[] subDirs = file.FullName.Split(Path.DirectorySeparatorChar);
+                // Every segment of the path below the tracks folder is checked, so an underscore
+                // in any of its folders counts, and in the file name itself, e.g. "_old.gpx".
+                string[] subDirs = file.FullName.Substring(info.FullName.Length).Split(Path.DirectorySeparatorChar);
                 foreach (string subDir in subDirs) {
                     if (subDir.StartsWith("_")) isOk = false;
                 }
