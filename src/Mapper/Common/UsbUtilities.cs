@@ -348,7 +348,14 @@ namespace Mapper.Common
 
             try
             {
-                selectedDevice.UploadFile(localFilePath, remoteFileName);
+                // The file goes up under a passing name and replaces any file of its own name
+                // only once that has worked, so a failed push leaves the device's file as it was.
+                selectedDevice.UploadFile(localFilePath, remoteFileName + ".part");
+                if (selectedDevice.FileExists(remoteFileName))
+                {
+                    selectedDevice.DeleteFile(remoteFileName);
+                }
+                selectedDevice.Rename(remoteFileName + ".part", remoteFileName.Substring(remoteFileName.LastIndexOf('\\') + 1));
 
                 result = true;
             }
@@ -593,20 +600,10 @@ namespace Mapper.Common
             {
                 string remoteFilePath = routesDirectory.FullName + "\\" + routeName + ".gpx";
 
-                // The route is uploaded under a passing name; only once that has worked is any file
-                // of the same name deleted and the upload given its name, so a failed push leaves
-                // the device's file as it was. pushFile disconnects the device when done, so it is
-                // connected again here.
-                result = pushFile(selectedDevice, localFilePath, remoteFilePath + ".part");
-                if (result)
-                {
-                    connectDevice(selectedDevice);
-                    if (selectedDevice.FileExists(remoteFilePath))
-                    {
-                        selectedDevice.DeleteFile(remoteFilePath);
-                    }
-                    selectedDevice.Rename(remoteFilePath + ".part", routeName + ".gpx");
-                }
+                // pushFile replaces any existing file of the same name only once the upload has
+                // worked. It disconnects the device when done, so the disconnect below may find it
+                // already closed.
+                result = pushFile(selectedDevice, localFilePath, remoteFilePath);
             }
 
             disconnectDevice(selectedDevice);
@@ -785,17 +782,7 @@ namespace Mapper.Common
                 // whatever folder the track setting resolves to.
                 string remoteFilePath = tracksDirectory.FullName + "\\" + trackName + ".gpx";
 
-                // As with routes, the old file is replaced only once the upload has worked.
-                result = pushFile(selectedDevice, localFilePath, remoteFilePath + ".part");
-                if (result)
-                {
-                    connectDevice(selectedDevice);
-                    if (selectedDevice.FileExists(remoteFilePath))
-                    {
-                        selectedDevice.DeleteFile(remoteFilePath);
-                    }
-                    selectedDevice.Rename(remoteFilePath + ".part", trackName + ".gpx");
-                }
+                result = pushFile(selectedDevice, localFilePath, remoteFilePath);
             }
 
             disconnectDevice(selectedDevice);
@@ -982,18 +969,7 @@ namespace Mapper.Common
             {
                 string remoteFilePath = waypointsDirectory.FullName + "\\" + waypointName + ".gpx";
 
-                result = pushFile(selectedDevice, localFilePath, remoteFilePath + ".part");
-                if (result)
-                {
-                    connectDevice(selectedDevice);
-                    if (selectedDevice.FileExists(remoteFilePath))
-                    {
-                        // The old waypoint file is removed only once the upload has worked, and
-                        // the upload takes its name.
-                        selectedDevice.DeleteFile(remoteFilePath);
-                    }
-                    selectedDevice.Rename(remoteFilePath + ".part", waypointName + ".gpx");
-                }
+                result = pushFile(selectedDevice, localFilePath, remoteFilePath);
             }
 
             disconnectDevice(selectedDevice);
