@@ -637,11 +637,11 @@ namespace Mapper.Gpx
                     if (gpx.rtes.Count  > 1) writeRouteExtensions(file, rte); // multiple routes, store each extension
                     foreach (Rtept rtept in rte.rtepts)
                     {
-                        string trkpt = "<rtept lat=\"" + rtept.lat.ToString("F5", CultureInfo.InvariantCulture) + "\" lon=\"" + rtept.lon.ToString("F5", CultureInfo.InvariantCulture) + "\">";
-                        if (rtept.ele != 0.0) trkpt += "<ele>" + rtept.ele.ToString(CultureInfo.InvariantCulture) + "</ele>";
-                        if (rtept.dateTimeString != null && rtept.dateTimeString.Length > 0) trkpt += "<time>" + rtept.dateTimeString + "</time>";
-                        trkpt += "</rtept>";
-                        file.WriteLine(trkpt);
+                        string line = "<rtept lat=\"" + rtept.lat.ToString("F5", CultureInfo.InvariantCulture) + "\" lon=\"" + rtept.lon.ToString("F5", CultureInfo.InvariantCulture) + "\">";
+                        if (rtept.ele != 0.0) line += "<ele>" + rtept.ele.ToString(CultureInfo.InvariantCulture) + "</ele>";
+                        if (rtept.dateTimeString != null && rtept.dateTimeString.Length > 0) line += "<time>" + rtept.dateTimeString + "</time>";
+                        line += "</rtept>";
+                        file.WriteLine(line);
                     }
                     file.WriteLine("</rte>");
                 }
