@@ -713,7 +713,7 @@ namespace Mapper.Gpx
                     // route.routeColor on the object passed in.
                     if (route.routeColor.A == 0)
                     {
-                        route.routeColor = Color.FromArgb((int) routeColour.A, (int) route.routeColor.R, (int) route.routeColor.G, (int) route.routeColor.B);
+                        route.routeColor = Color.FromArgb(routeColour.A, route.routeColor.R, route.routeColor.G, route.routeColor.B);
                     }
                     string html = common.ColorToHex(route.routeColor);
                     file.WriteLine("<mmtcolor>" + html + "</mmtcolor>");
@@ -781,7 +781,7 @@ namespace Mapper.Gpx
                     // written. This changes track.trackColor on the object passed in.
                     if (track.trackColor.A == 0)
                     {
-                        track.trackColor = Color.FromArgb((int) trackColour.A, (int) track.trackColor.R, (int) track.trackColor.G, (int) track.trackColor.B);
+                        track.trackColor = Color.FromArgb(trackColour.A, track.trackColor.R, track.trackColor.G, track.trackColor.B);
                     }
                     string html = common.ColorToHex(track.trackColor);
                     file.WriteLine("<mmtcolor>" + html + "</mmtcolor>");
