@@ -52,13 +52,13 @@ namespace Mapper.Gpx
         /// </summary>
         public GMapOverlay findMarkersOverlay()
         {
-            foreach (GMapOverlay l in gmap.Overlays)
+            foreach (GMapOverlay overlay in gmap.Overlays)
             {
-                if (l.Id.Equals(overlayName)) return l;
+                if (overlay.Id.Equals(overlayName)) return overlay;
             }
-            GMapOverlay x = new GMapOverlay(overlayName);
-            gmap.Overlays.Add(x);
-            return x;           
+            GMapOverlay markersOverlay = new GMapOverlay(overlayName);
+            gmap.Overlays.Add(markersOverlay);
+            return markersOverlay;           
         }
 
         public void showMarkerLayer(bool show)
@@ -416,9 +416,9 @@ namespace Mapper.Gpx
             using (Graphics g = Graphics.FromImage(bitmap))
             using (Brush red = new SolidBrush(ColorTranslator.FromHtml("#FFFF0000")))
             {
-                Pen b = new Pen(Color.FromArgb(255, 0, 0, 0), 2);
+                Pen outlinePen = new Pen(Color.FromArgb(255, 0, 0, 0), 2);
                 g.FillEllipse(red, 8, 8, 12, 12);                
-                g.DrawEllipse(b, 0, 0, 28, 28);
+                g.DrawEllipse(outlinePen, 0, 0, 28, 28);
             }
             profileMarkerBitmap = bitmap;
             return bitmap;
