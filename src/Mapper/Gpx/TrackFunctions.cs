@@ -73,8 +73,8 @@ namespace Mapper.Gpx {
             DirectoryInfo info = new DirectoryInfo(tracksDir);
             // Subfolders are read only when the ReadTracksSubdirs setting is on; the same setting
             // drives the progress count above.
-            FileInfo[] files1 = info.GetFiles("*.gpx", Properties.Settings.Default.ReadTracksSubdirs ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
-            foreach (FileInfo file in files1) {
+            FileInfo[] gpxFiles = info.GetFiles("*.gpx", Properties.Settings.Default.ReadTracksSubdirs ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
+            foreach (FileInfo file in gpxFiles) {
                 // Process any directories starting with an underscore (_) as hidden
                 bool isOk = true;
                 // Every segment of the path below the tracks folder is checked, so an underscore
