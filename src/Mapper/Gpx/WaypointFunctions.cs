@@ -562,7 +562,7 @@ namespace Mapper.Gpx
 
         public void drawAllWaypoints(String waypointsDir, Boolean includeHidden)
         {
-            Boolean deminiMaxProgressBar = false;
+            Boolean displayingProgress = false;
             SearchOption so = SearchOption.TopDirectoryOnly;
             // The ReadWaypointsSubdirs setting chooses whether nested folders are also scanned.
             if(!Settings.Default.ReadWaypointsSubdirs)
@@ -583,7 +583,7 @@ namespace Mapper.Gpx
                 string[] files = System.IO.Directory.GetFiles(waypointsDir, "*.gpx", so);
                 mapper.textProgressBar.Minimum = 0;
                 mapper.textProgressBar.Maximum = files.Length;
-                deminiMaxProgressBar = true;
+                displayingProgress = true;
             }
 
             int count = 0;
@@ -602,7 +602,7 @@ namespace Mapper.Gpx
 
                 if(!isBadFile)
                 {
-                    if(deminiMaxProgressBar)
+                    if(displayingProgress)
                     {
                         // The guard keeps Value within Maximum, since setting a value above it
                         // would throw.
@@ -615,7 +615,7 @@ namespace Mapper.Gpx
                 }
             }
 
-            if (deminiMaxProgressBar)
+            if (displayingProgress)
             {
                 if (count <= mapper.textProgressBar.Maximum)
                     mapper.textProgressBar.Value = count;
