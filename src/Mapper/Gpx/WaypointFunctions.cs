@@ -116,7 +116,7 @@ namespace Mapper.Gpx
 
             // A null symbol leaves symbolType at 0. A non-null name that is not in this list is
             // drawn as a circle. The names are compared without regard to case.
-            int symbolType = 0;
+            int symbolType = mapper.SYMBOL_TYPE_CIRCLE;
 
             if (symbol != null)
             {
