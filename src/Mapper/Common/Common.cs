@@ -470,10 +470,10 @@ namespace Mapper.Common
 
         public string getPostCode(string gridRef)
         {
-            string a = gridRefToEastNorth(gridRef);
-            string[] b = a.Split('|');
-            double easting = Double.Parse(b[0]);
-            double northing = Double.Parse(b[1]);
+            string eastNorth = gridRefToEastNorth(gridRef);
+            string[] parts = eastNorth.Split('|');
+            double easting = Double.Parse(parts[0]);
+            double northing = Double.Parse(parts[1]);
             double latitude = LatLonConversions.ConvertOSToLatLon(easting, northing).Latitude;
             double longitude = LatLonConversions.ConvertOSToLatLon(easting, northing).Longitude;
 
@@ -483,19 +483,19 @@ namespace Mapper.Common
         }
         public double getLat(string gridRef)
         {
-            string a = gridRefToEastNorth(gridRef);
-            string[] b = a.Split('|');
-            double easting = Double.Parse(b[0]);
-            double northing = Double.Parse(b[1]);
+            string eastNorth = gridRefToEastNorth(gridRef);
+            string[] parts = eastNorth.Split('|');
+            double easting = Double.Parse(parts[0]);
+            double northing = Double.Parse(parts[1]);
             double latitude = LatLonConversions.ConvertOSToLatLon(easting, northing).Latitude;
             return latitude;
         }
         public double getLng(string gridRef)
         {
-            string a = gridRefToEastNorth(gridRef);
-            string[] b = a.Split('|');
-            double easting = Double.Parse(b[0]);
-            double northing = Double.Parse(b[1]);
+            string eastNorth = gridRefToEastNorth(gridRef);
+            string[] parts = eastNorth.Split('|');
+            double easting = Double.Parse(parts[0]);
+            double northing = Double.Parse(parts[1]);
             double longitude = LatLonConversions.ConvertOSToLatLon(easting, northing).Longitude;
             return longitude;
         }
