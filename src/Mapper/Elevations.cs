@@ -90,10 +90,10 @@ namespace Mapper
 
         public string deduceSrtmZipFile(SrtmId srtmId)
         {
-            string fileName1 = elevationsDir;
+            string folderPath = elevationsDir;
             string subFolder = srtmId.id.Substring(0, 3);
             // Example: id N51W001 maps to Elevations\N51\N51W001.SRTMGL1.hgt.zip.
-            return fileName1 + @"\" + subFolder + @"\" + srtmId.id + ".SRTMGL1.hgt.zip";
+            return folderPath + @"\" + subFolder + @"\" + srtmId.id + ".SRTMGL1.hgt.zip";
         }
 
         public string deduceViewfinderZipFile(SrtmId srtmId)
