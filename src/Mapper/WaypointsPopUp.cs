@@ -53,10 +53,10 @@ namespace Mapper
                 pushButton.Enabled = false;
                 pullButton.Enabled = false;
             }
-            String s = Settings.Default.UsbWaypointsDevice;
+            String deviceName = Settings.Default.UsbWaypointsDevice;
             // The configured device name, when set, is shown in the push and pull button captions.
-            if (s.Length > 0) pushButton.Text = "Push to " + s;
-            if (s.Length > 0) pullButton.Text = "Pull from '" + s + "'";
+            if (deviceName.Length > 0) pushButton.Text = "Push to " + deviceName;
+            if (deviceName.Length > 0) pullButton.Text = "Pull from '" + deviceName + "'";
         }
 
         /// <summary>
@@ -269,9 +269,9 @@ namespace Mapper
                     // before the write.
                     if (selectedWaypoint.IsInPackage)
                     {
-                        String s = selectedWaypoint.FilePath;
+                        String filePath = selectedWaypoint.FilePath;
                         mapper.waypointFunctions.removeWaypointFromCache(selectedWaypoint);
-                        mapper.gpxFunctions.writeGpxFile(s);
+                        mapper.gpxFunctions.writeGpxFile(filePath);
                     }
                     else
                     {
@@ -663,11 +663,11 @@ namespace Mapper
                         int selectedIndex = 0;
                         // The first waypoint in the file is looked up by file path and name to
                         // choose which row to select. If it is not found, the index stays 0.
-                        Wpt w = gpx.wpts[0];
+                        Wpt firstWpt = gpx.wpts[0];
                         for (int i = 0; i < allWaypointMarkers.Count; i++)
                         {
-                            WaypointMarker o = allWaypointMarkers[i];
-                            if (o.FilePath.Equals(gpx.filePath) && o.Name.Equals(w.name))
+                            WaypointMarker marker = allWaypointMarkers[i];
+                            if (marker.FilePath.Equals(gpx.filePath) && marker.Name.Equals(firstWpt.name))
                             {
                                 selectedIndex = i;
                                 break;
