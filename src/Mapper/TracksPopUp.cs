@@ -51,11 +51,11 @@ namespace Mapper
             }
 
             // The device name is shown in the push and pull labels when one is set.
-            String remoteDirectory = Properties.Settings.Default.UsbTracksDevice;
-            if (remoteDirectory.Length > 0)
-                pushButton.Text = "Push to '" + remoteDirectory + "'";
-            if (remoteDirectory.Length > 0)
-                pullButton.Text = "Pull from '" + remoteDirectory + "'";
+            String deviceName = Properties.Settings.Default.UsbTracksDevice;
+            if (deviceName.Length > 0)
+                pushButton.Text = "Push to '" + deviceName + "'";
+            if (deviceName.Length > 0)
+                pullButton.Text = "Pull from '" + deviceName + "'";
         }
 
         /// <summary>
@@ -86,8 +86,8 @@ namespace Mapper
 
             for (int i = 0; i < mapper.trackFunctions.tracks.Routes.Count; i++)
             {
-                MapperTrack rte = (MapperTrack)mapper.trackFunctions.tracks.Routes[i];
-                TrackFile trackFile = new TrackFile { Value = rte.FilePath, Text = rte.Name, color = rte.TrackBaseColour };
+                MapperTrack track = (MapperTrack)mapper.trackFunctions.tracks.Routes[i];
+                TrackFile trackFile = new TrackFile { Value = track.FilePath, Text = track.Name, color = track.TrackBaseColour };
                 trackNames.Add(trackFile);
             }
             // The list is sorted by name, so list indices do not match the order of Routes, and
