@@ -263,7 +263,7 @@ namespace Mapper
             IntPtr pDevMode = GlobalLock(hDevMode);
             // A mode of 0 makes DocumentProperties return the DEVMODE size in bytes, which sizes
             // the output buffer below.
-            int fMode = DocumentProperties(
+            int sizeNeeded = DocumentProperties(
                 this.Handle,
                 IntPtr.Zero,
                 printerSettings.PrinterName,
@@ -272,7 +272,7 @@ namespace Mapper
                 0
             );
 
-            IntPtr buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(fMode);
+            IntPtr buffer = System.Runtime.InteropServices.Marshal.AllocHGlobal(sizeNeeded);
 
             // Both buffers are passed with DM_PROMPT, so the driver dialog opens with the current
             // settings and writes the edited copy to buffer; a return of 1 means the user pressed
