@@ -18,7 +18,7 @@ namespace Mapper
             {
                 // Items are compared by their text, which is the exact value stored in the
                 // settings.
-                var item = routeTypeListBox.Items[i] as object;
+                var item = routeTypeListBox.Items[i];
                 if (curRouteType.Equals(item.ToString()))
                 {
                     routeTypeListBox.SelectedIndex = i;
@@ -27,7 +27,7 @@ namespace Mapper
             string curPreference = Mapper.Properties.Settings.Default.OrsPreference;
             for (int i = 0; i < preferencesListBox.Items.Count; i++)
             {
-                var item = preferencesListBox.Items[i] as object;
+                var item = preferencesListBox.Items[i];
                 if (curPreference.Equals(item.ToString()))
                 {
                     preferencesListBox.SelectedIndex = i;
