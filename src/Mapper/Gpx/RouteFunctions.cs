@@ -736,14 +736,14 @@ namespace Mapper.Gpx
 			double distance = 0;
 			if (selectedRoutepoint == null)
 				return distance;
-			MapperRoute tracker = findRoute(selectedRoutepoint.Parent);
-			if (tracker == null)
+			MapperRoute route = findRoute(selectedRoutepoint.Parent);
+			if (route == null)
 				return distance;
 
 			// calculate the distance to the selected route point from the first point on the route
 			for (int i = 1; i <= selectedRoutepoint.OrderInRoute; i++)
 			{
-				distance += GMapProviders.EmptyProvider.Projection.GetDistance(tracker.Points[i - 1], tracker.Points[i]);
+				distance += GMapProviders.EmptyProvider.Projection.GetDistance(route.Points[i - 1], route.Points[i]);
 			}
 			return distance;
 		}
