@@ -37,8 +37,8 @@ namespace Mapper.Gpx
         public GMapOverlay waypoints;
         private string Google_Places_API = "YOUR_GOOGLE_API_KEY";
         private string Geocode_API = "YOUR_GEOCODE_API_KEY";
-        private Bitmap shreikBitmap;
-        private Bitmap shreikSelectedBitmap;
+        private Bitmap shriekBitmap;
+        private Bitmap shriekSelectedBitmap;
         private string overlayName = "waypoints";
         private List<WaypointBitmap> bitmaps = new List<WaypointBitmap>();
 
@@ -235,10 +235,10 @@ namespace Mapper.Gpx
             // kept in its own field rather than in the list.
             if (symbolType == mapper.SYMBOL_TYPE_EXCLAMATION)  //Shreik - just use the one bitmap
             {
-                if (shreikBitmap == null)
-                    shreikBitmap = new Bitmap(Resources.wp_icon_shriek60);
+                if (shriekBitmap == null)
+                    shriekBitmap = new Bitmap(Resources.wp_icon_shriek60);
 
-                return shreikBitmap;
+                return shriekBitmap;
             }
             else
             {
@@ -489,10 +489,10 @@ namespace Mapper.Gpx
         {
             if (symbolType == mapper.SYMBOL_TYPE_EXCLAMATION)  //Shreik - just use the one bitmap
             {
-                if (shreikSelectedBitmap == null)
-                    shreikSelectedBitmap = new Bitmap(Resources.wp_icon_shriek_selected60);
+                if (shriekSelectedBitmap == null)
+                    shriekSelectedBitmap = new Bitmap(Resources.wp_icon_shriek_selected60);
 
-                return shreikSelectedBitmap;
+                return shriekSelectedBitmap;
             }
             else
             {
