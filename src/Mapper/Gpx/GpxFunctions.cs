@@ -836,8 +836,7 @@ namespace Mapper.Gpx
                     Rtept rtept = new Rtept();
                     rtept.lat = trkpt.lat;
                     rtept.lon = trkpt.lon;
-                    // The track time goes into rtept.date rather than dateTimeString, so
-                    // writeGpxToFile emits no time for these route points.
+                    // The date setter keeps the time in dateTimeString, so the point keeps its time.
                     rtept.date = trkpt.dateTimeString;
                     rtept.ele = trkpt.ele;
                     rte.rtepts.Add(rtept);
@@ -871,8 +870,7 @@ namespace Mapper.Gpx
                     Trkpt trkpt = new Trkpt();
                     trkpt.lat = rtept.lat;
                     trkpt.lon = rtept.lon;
-                    // The route time goes into trkpt.date rather than dateTimeString, so
-                    // writeGpxToFile writes no time for these points.
+                    // The date setter keeps the time in dateTimeString, so the point keeps its time.
                     trkpt.date = rtept.dateTimeString;
                     trkpt.ele = rtept.ele;
                     trk.trkseg.trkpts.Add(trkpt);
