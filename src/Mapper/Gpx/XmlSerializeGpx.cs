@@ -24,8 +24,7 @@ namespace Mapper.Gpx
         {
             /// <summary>
             /// XmlElement on a list makes each wpt a direct child of gpx with no wrapper element.
-            /// The list stays null when the file has no wpt elements, so callers must check for
-            /// null before looping.
+            /// The serializer creates the list, so a file with no wpt elements gives an empty list.
             /// </summary>
             [XmlElement("wpt")]
             public List<Wpt> wpts { get; set; }
